@@ -1,0 +1,7 @@
+/// <summary>
+/// Accepts a type but stores nothing; the attribute carries no data.
+/// </summary>
+public sealed class MonoPInvokeCallbackAttribute : System.Attribute {
+	public MonoPInvokeCallbackAttribute(System.Type type) {
+	}
+}
