@@ -1,0 +1,98 @@
+// Stand-in for the Google Mobile Ads SDK (not its code): ads that load at once (or fail when GAME_ADS_FAIL=1), show at once, never a purchase.
+using System;
+
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+    }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message;
+    }
+
+    public class CustomNativeEventArgs : EventArgs
+    {
+    }
+
+    /// <summary>
+    /// LoadAd raises OnAdLoaded, or OnAdFailedToLoad when GAME_ADS_FAIL=1, before it returns.
+    /// A destroyed ad raises nothing more.
+    /// </summary>
+    public abstract class Ad
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdClosed;
+
+        protected bool loaded;
+        protected bool destroyed;
+
+        public void LoadAd(AdRequest request)
+        {
+            if (destroyed)
+            {
+                return;
+            }
+            if (Environment.GetEnvironmentVariable("GAME_ADS_FAIL") == "1")
+            {
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad to show." });
+                return;
+            }
+            loaded = true;
+            OnAdLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            destroyed = true;
+            loaded = false;
+        }
+
+        protected void close()
+        {
+            loaded = false;
+            if (!destroyed)
+            {
+                OnAdClosed?.Invoke(this, EventArgs.Empty);
+            }
+        }
+    }
+
+    public class BannerView : Ad
+    {
+        public BannerView(AdPosition position)
+        {
+        }
+    }
+
+    public class InterstitialAd : Ad
+    {
+        public void Show()
+        {
+            if (loaded && !destroyed)
+            {
+                close();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Show pays the reward (OnUserEarnedReward), then closes.
+    /// </summary>
+    public class RewardedAd : Ad
+    {
+        public event EventHandler<EventArgs> OnUserEarnedReward;
+
+        public void Show()
+        {
+            if (!loaded || destroyed)
+            {
+                return;
+            }
+            OnUserEarnedReward?.Invoke(this, EventArgs.Empty);
+            close();
+        }
+    }
+}
