@@ -279,7 +279,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(t) || t.IsInterface) return Ref(n, t);
             if (n.kind == '{' && !t.IsAbstract)
             {
-                object o = System.Activator.CreateInstance(t, true);
+                object o = Object.New(t);
                 for (int i = 0; i < n.items.Count; i++) Assign(o, n.names[i], n.items[i], null);
                 return o;
             }

@@ -117,7 +117,7 @@ namespace UnityEngine
                 && t.IsDefined(typeof(System.SerializableAttribute), false) && !typeof(System.Delegate).IsAssignableFrom(t);
         }
 
-        static object New(Type t)
+        internal static object New(Type t)
         {
             return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? System.Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
