@@ -21,7 +21,7 @@ public class PlayerController : Actor
     public int harvestXP = 0;
     public int maxHarvestXP = 10;
 
-    private DashSkill skill;
+    public DashSkill mySkill;
     private Vector2 pointerStart;
     private bool pointerDown;
 
@@ -29,21 +29,7 @@ public class PlayerController : Actor
     {
         buffs = new List<Buff>();
         inventory = new List<Item>();
-    }
-
-    /// <summary>
-    /// Made on first use for this very object, so a copy taken from the prefab never acts for it.
-    /// </summary>
-    public DashSkill mySkill
-    {
-        get
-        {
-            if (skill == null || skill.owner != this)
-            {
-                skill = new DashSkill(this);
-            }
-            return skill;
-        }
+        mySkill = new DashSkill(this);
     }
 
     /// <summary>

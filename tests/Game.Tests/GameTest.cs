@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The player loop and the game's statics are global: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of the tests: a fresh persistent data folder, a seeded loop with no objects, and the game's
+/// run state as at launch. startFloor plays a new run's first floor; title opens the title screen.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath;
+
+    protected GameTest()
+    {
+        dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        Environment.SetEnvironmentVariable("GAME_SEED", "7");
+        Environment.SetEnvironmentVariable("GAME_ADS_FAIL", null);
+        Host.Reset();
+        GameManager.player = null;
+        GameManager.saveId = string.Empty;
+        GameManager.floors = 0;
+        GameManager.currentLevel = 0;
+        GameManager.topLevel = 0;
+        GameManager.adviews = 0;
+        GameManager.firstVisitToRestPoint = true;
+        GameManager.initialBuffs = new List<Buff>();
+        GameManager.chosenPlayer = "Player_Blue";
+        GoogleAPIController.showAds = true;
+    }
+
+    protected void title()
+    {
+        Host.LoadScene("TitleScene");
+        Host.Run(1f);
+    }
+
+    protected PlayerController startFloor(string chosenPlayer = "Player_Blue")
+    {
+        GameManager.chosenPlayer = chosenPlayer;
+        GameManager.saveId = GameManager.GenerateUniqueId();
+        Host.LoadScene("GameplayScene");
+        Host.Run(1f);
+        return GameManager.player.GetComponent<PlayerController>();
+    }
+
+    /// <summary>Fails the test with the first exception a script threw.</summary>
+    protected void noErrors()
+    {
+        Assert.True(Host.Exceptions.Count == 0, Host.Exceptions.Count == 0 ? "" : Host.Exceptions[0].ToString());
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}
