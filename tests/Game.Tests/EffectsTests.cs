@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Anima2D;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Jobs 24 (screen effects) and 25 (Anima2D IK).</summary>
+public class EffectsTests : GameTest
+{
+    public class Done : MonoBehaviour
+    {
+        public string got;
+        public void finished(string param) { got = param; }
+    }
+
+    // Smallest and largest value of f over the frames of `seconds`.
+    static (float min, float max) range(Func<float> f, float seconds)
+    {
+        float min = float.MaxValue, max = float.MinValue;
+        for (float t = 0; t < seconds; t += 1f / 30)
+        {
+            Host.Frame();
+            min = Math.Min(min, f());
+            max = Math.Max(max, f());
+        }
+        return (min, max);
+    }
+
+    [Fact]
+    public void TitleLogoPulsesTintCyclesAndCameraKeeps10By16()
+    {
+        title();
+        Camera cam = Camera.main;
+        Assert.Equal(0.625f, cam.aspect, 3);
+        Assert.Equal(new Rect(0, 0, 1, 1), cam.rect);
+        Assert.Equal(0.448f, cam.orthographicSize, 3);
+        Transform logo = GameObject.Find("Logo").transform;
+        var scale = range(() => logo.localScale.x, 4.5f);
+        Assert.True(scale.max > 1.04f && scale.min < 1.01f, scale.ToString());
+        Image bg = GameObject.Find("Background").GetComponent<Image>();
+        Color before = bg.color;
+        Host.Run(40f);
+        Assert.NotEqual(before, bg.color);
+        noErrors();
+    }
+
+    [Fact]
+    public void HighlightsPulseAndAbilityButtonBounces()
+    {
+        PlayerController pc = startFloor();
+        SpriteRenderer player = pc.transform.Find("PlayerHighlight").GetComponent<SpriteRenderer>();
+        var a = range(() => player.color.a, 3f);
+        Assert.True(a.min < 0.1f && a.max > 0.5f, a.ToString());
+        SpriteRenderer enemy = GameManager.generateNewAIActor("Slime").transform.Find("Highlight").GetComponent<SpriteRenderer>();
+        a = range(() => enemy.color.a, 4f);
+        Assert.True(a.min < 0.1f && a.max > 0.5f, a.ToString());
+
+        Transform button = GameObject.Find("PlayerAbility").transform;
+        float y = button.localPosition.y;
+        pc.mySkill.cooldown = 0;
+        GameObject.Find("Canvas").GetComponent<BottomNavUIController>().updateBottomNavShallow();
+        var b = range(() => button.localPosition.y - y, 2f);
+        Assert.True(b.max > 14f, b.ToString());
+        pc.mySkill.cooldown = 3;
+        GameObject.Find("Canvas").GetComponent<BottomNavUIController>().updateBottomNavShallow();
+        Host.Run(1f);
+        Assert.Equal(y, button.localPosition.y);
+
+        Image tint = GameObject.Find("DayNightCycle").GetComponent<Image>();
+        Color before = tint.color;
+        Host.Run(40f);
+        Assert.NotEqual(before, tint.color);
+        noErrors();
+    }
+
+    [Fact]
+    public void HarvestShakesAndFloatsTextThatRisesFadesAndGoes()
+    {
+        PlayerController pc = startFloor();
+        Harvestable h = null;
+        foreach (GameObject o in GameManager.interactibleMap)
+        {
+            if (o && !h) h = o.GetComponent<Harvestable>();
+        }
+        h.health = 100;
+        Vector3 at = h.transform.position;
+        h.actedUpon(pc);
+        var shake = range(() => (h.transform.position - at).magnitude, 0.1f);
+        Assert.True(shake.max > 0.001f, shake.ToString());
+        Host.Run(0.3f);
+        Assert.Equal(at, h.transform.position);
+
+        Transform text = GameObject.Find("Canvas").transform.Find("FloatingText");
+        Text t = text.GetComponent<Text>();
+        Assert.StartsWith("-", t.text);
+        float y = text.position.y, alpha = t.color.a;
+        Host.Run(0.8f);
+        Assert.True(text.position.y > y && t.color.a < alpha);
+        Host.Run(1f);
+        Assert.True(text == null);
+        noErrors();
+    }
+
+    [Fact]
+    public void SaveNotificationFadesInThenOutAfterSave()
+    {
+        PlayerController pc = startFloor();
+        Image note = GameObject.Find("SaveNotification").GetComponent<Image>();
+        Host.Run(3f);
+        Assert.Equal(0f, note.color.a);
+        FileHandler.Instance.Save(pc.getPlayerSaveData());
+        Host.Run(0.5f);
+        Assert.Equal(1f, note.color.a);
+        Host.Run(2.5f);
+        Assert.Equal(0f, note.color.a);
+        noErrors();
+    }
+
+    [Fact]
+    public void FadingGraphicFadesInCallsCompletionAndFadesOut()
+    {
+        var g = new GameObject("Fader");
+        Image image = g.AddComponent<Image>();
+        FadingGraphic fader = g.AddComponent<FadingGraphic>();
+        Done done = new GameObject("Done").AddComponent<Done>();
+        fader.fadeIn(1f, done.gameObject, "finished", "in");
+        Host.Run(0.5f);
+        Assert.InRange(image.color.a, 0.2f, 0.8f);
+        Assert.Null(done.got);
+        Host.Run(0.6f);
+        Assert.Equal(1f, image.color.a);
+        Assert.Equal("in", done.got);
+        fader.fadeOut(1f);
+        Host.Run(1.1f);
+        Assert.Equal(0f, image.color.a);
+        noErrors();
+    }
+
+    static Bone2D bone(string name, Transform parent, Vector3 at)
+    {
+        Bone2D b = new GameObject(name).AddComponent<Bone2D>();
+        b.transform.SetParent(parent);
+        b.transform.position = at;
+        return b;
+    }
+
+    [Fact]
+    public void IkGroupLimbAndCcdReachTargetsAndControlFollowsBone()
+    {
+        Bone2D upper = bone("Upper", null, Vector3.zero), lower = bone("Lower", upper.transform, new Vector3(1, 0, 0));
+        Bone2D c0 = bone("C0", null, new Vector3(5, 0, 0)), c1 = bone("C1", c0.transform, new Vector3(6, 0, 0));
+        Bone2D c2 = bone("C2", c1.transform, new Vector3(7, 0, 0));
+        Transform limbTarget = new GameObject("LimbTarget").transform, chainTarget = new GameObject("ChainTarget").transform;
+        IkGroup group = new GameObject("IkGroup").AddComponent<IkGroup>();
+        var limb = new IkSolver2DLimb();
+        Ik2D limbIk = group.gameObject.AddComponent<Ik2D>(), chainIk = group.gameObject.AddComponent<Ik2D>();
+        limbIk.target = limbTarget; limbIk.endBone = lower; limbIk.numBones = 2; limbIk.solver = limb;
+        chainIk.target = chainTarget; chainIk.endBone = c2; chainIk.numBones = 3; chainIk.solver = new IkSolver2DCCD();
+        var list = (List<Ik2D>)typeof(IkGroup).GetField("m_IkComponents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(group);
+        list.Add(limbIk);
+        list.Add(chainIk);
+        Control control = new GameObject("Control").AddComponent<Control>();
+        control.bone = c2;
+
+        limbTarget.position = new Vector3(1, 1, 0);
+        chainTarget.position = new Vector3(6, 1.5f, 0);
+        Host.Run(0.5f);
+        Assert.True((lower.endPosition - limbTarget.position).magnitude < 0.01f && (lower.transform.position - new Vector3(1, 0, 0)).magnitude < 0.01f);
+        Assert.True((c2.endPosition - chainTarget.position).magnitude < 0.01f, c2.endPosition.ToString());
+        Assert.Equal(c2.transform.position, control.transform.position);
+        Assert.Equal(c2.transform.rotation, control.transform.rotation);
+        limb.flip = true;
+        Host.Run(0.2f);
+        Assert.True((lower.endPosition - limbTarget.position).magnitude < 0.01f && (lower.transform.position - new Vector3(0, 1, 0)).magnitude < 0.01f);
+
+        // Out of reach: both chains stretch straight toward their targets.
+        limbTarget.position = new Vector3(-3, -3, 0);
+        chainTarget.position = new Vector3(5, 10, 0);
+        Host.Run(1f);
+        Assert.True((lower.endPosition - new Vector3(-1.414f, -1.414f, 0)).magnitude < 0.01f);
+        Assert.True((c2.endPosition - new Vector3(5, 3, 0)).magnitude < 0.01f && (c1.transform.position - new Vector3(5, 1, 0)).magnitude < 0.01f);
+        Assert.Equal(c2.transform.position, control.transform.position);
+        Assert.False(limbIk.enabled);
+        noErrors();
+    }
+}
