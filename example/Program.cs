@@ -1,6 +1,7 @@
 // The host's part: runs the player loop from the first scene and turns typed commands into the
 // user's taps, swipes, keys and clicks, printing what the screen shows.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -133,9 +134,13 @@ public static class Program
         {
             s.AppendLine("[" + path + "]");
         }
+        Dictionary<string, int> seen = new Dictionary<string, int>();
         foreach (Transform child in t)
         {
-            listUI(child, path + "/" + child.name, s);
+            // A repeated name (the save slots) gets its index among the active ones: "SaveFile[1]".
+            int n = child.gameObject.activeSelf ? seen.GetValueOrDefault(child.name) : 0;
+            seen[child.name] = n + (child.gameObject.activeSelf ? 1 : 0);
+            listUI(child, path + "/" + child.name + (n > 0 ? "[" + n + "]" : ""), s);
         }
     }
 }

@@ -53,7 +53,7 @@ public class MerchantUIController : MonoBehaviour {
             findInner(merchantMenu, "MerchantMenuInner", "BackToInnContainer").SetActive(false);
         } else {
             innCost = (int)(GameManager.topLevel * 75f + GameManager.player.GetComponent<PlayerController>().gold / 2.0f);
-            findInner(merchantMenu, "MerchantMenuInner", "BackToInnContainer", "RectButton", "Image").GetComponentInChildren<Text>().text = "Return to Inn Between for " + innCost + " Gold";
+            findInner(merchantMenu, "MerchantMenuInner", "BackToInnContainer", "RectButton", "Image").GetComponentInChildren<Text>(true).text = "Return to Inn Between for " + innCost + " Gold";
             findInner(merchantMenu, "MerchantMenuInner", "BackToInnContainer", "RectButton").GetComponent<Button>().interactable = (GameManager.player.GetComponent<PlayerController>().gold >= innCost);
         }
 

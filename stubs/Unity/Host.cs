@@ -27,7 +27,8 @@ namespace UnityEngine
             for (int i = (int)System.Math.Ceiling(seconds * 30 - 1e-3); i > 0; i--) Frame();
         }
 
-        // Clicks the button at a path from a root ("Canvas/Menu/PlayButton") if it is active and interactable.
+        // Clicks the button at a path from a root ("Canvas/Menu/PlayButton") if it is active and interactable;
+        // "Name[2]" is the third active child of that name.
         public static bool Click(string path)
         {
             string[] parts = path.Split('/');
@@ -35,7 +36,10 @@ namespace UnityEngine
             {
                 Transform t = root.transform;
                 for (int i = 1; i < parts.Length && !(t is null); i++)
-                    t = t.children.FirstOrDefault(c => c.name == parts[i] && c.gameObject.activeSelf);
+                {
+                    string[] n = parts[i].TrimEnd(']').Split('[');
+                    t = t.children.Where(c => c.name == n[0] && c.gameObject.activeSelf).ElementAtOrDefault(n.Length > 1 ? int.Parse(n[1]) : 0);
+                }
                 Button b = t?.GetComponent<Button>();
                 if (b == null || !b.interactable || !b.enabled) continue;
                 EventSystem.current.currentSelectedGameObject = b.gameObject;

@@ -114,11 +114,12 @@ public class FloorJobsTests : GameTest
     public void GenerationBuildsEachAreasFloor()
     {
         bool boss = false, visitor = false;
-        for (int area = 0; area < 6; area++)
+        for (int run = 0; run < 12; run++)
         {
+            int area = run / 2;
             GameManager.currentLevel = area;
             GameManager.topLevel = area;
-            GameManager.floors = 12;
+            GameManager.floors = run % 2 * 12;
             pc = startFloor();
             string backout = LevelGenerator.levels[area];
             Coordinates exit = exitAt();
@@ -148,7 +149,7 @@ public class FloorJobsTests : GameTest
                 boss |= e.GetComponent<AIBossEnemyController>() != null;
             }
             visitor |= GameManager.entityList.Any(e => e.name == "Merchant" || e.name == "Priest" || e.name == "Heretic");
-            Assert.Equal(LevelGenerator.levelNameProper[area], text("LevelTitle/Inner/Text"));
+            Assert.Equal(run % 2 == 0 ? LevelGenerator.levelNameProper[area] : "", text("LevelTitle/Inner/Text"));
             Assert.Equal(area, FileHandler.Instance.Load(GameManager.saveId).currentLevel);
             Host.Reset();
             GameManager.player = null;

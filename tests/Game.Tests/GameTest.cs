@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,7 @@ public abstract class GameTest : IDisposable
         dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        Environment.SetEnvironmentVariable("GAME_ASSETS", Environment.GetEnvironmentVariable("GAME_ASSETS") ?? assetsBesideTests());
         Environment.SetEnvironmentVariable("GAME_SEED", "7");
         Environment.SetEnvironmentVariable("GAME_ADS_FAIL", null);
         Host.Reset();
@@ -33,6 +35,12 @@ public abstract class GameTest : IDisposable
         GameManager.initialBuffs = new List<Buff>();
         GameManager.chosenPlayer = "Player_Blue";
         GoogleAPIController.showAds = true;
+    }
+
+    // The project's Assets folder, wherever the tests were built to.
+    static string assetsBesideTests([CallerFilePath] string file = "")
+    {
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..", "Assets"));
     }
 
     protected void title()

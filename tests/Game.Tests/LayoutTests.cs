@@ -11,22 +11,7 @@ public class LayoutTests : GameTest
 {
     static string assets()
     {
-        string set = Environment.GetEnvironmentVariable("GAME_ASSETS");
-        if (!string.IsNullOrEmpty(set))
-        {
-            return set;
-        }
-        foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
-        {
-            for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
-            {
-                if (Directory.Exists(Path.Combine(d.FullName, "Assets")))
-                {
-                    return Path.Combine(d.FullName, "Assets");
-                }
-            }
-        }
-        throw new DirectoryNotFoundException("Assets");
+        return Environment.GetEnvironmentVariable("GAME_ASSETS");
     }
 
     // Every button's persistent calls name a public method of their target.
