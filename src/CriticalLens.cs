@@ -17,9 +17,7 @@ public class CriticalLens : Consumable
     public override bool useItem() 
     {
         GameObject.Find("Canvas").GetComponent<UICanvasController>().CloseMenu();
-        // Only the fifth argument is non-zero, giving the +10 ACC for 20 turns from the
-        // description, though the value passed is 20.
-        Buff b = new Buff(true, 0, 0, 0, 20, 0, 0, 0, 0, 0, "Critical Lens", true);
+        Buff b = new Buff(true, 0, 0, 0, 10, 0, 0, 0, 20, 0, "Critical Lens", true);
         b.applyBuff(owner);
         GameObject.Find("Canvas").GetComponent<TopNavUIController>().updateTopNav();
         return true;

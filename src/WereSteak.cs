@@ -23,7 +23,7 @@ public class WereSteak : Consumable {
 	public override bool useItem() {
         //Loses 10% max HP.
         owner.health = (int)Mathf.Max(1, owner.health - Mathf.Max(1, (owner.maxHealth * .1f)));
-		Buff w = new Buff(true, 0, 5, 0, 0, 0, 0, 0, 1,0,"Were Steak: Rabies",true);
+		Buff w = new Buff(true, 0, 5, 0, 0, 0, 0, 0, 0,1,"Were Steak: Rabies",true);
         w.applyBuff(owner);
         // Refresh the top bar after the health change so the HUD matches.
         GameObject.Find("Canvas").GetComponent<TopNavUIController>().updateTopNav();
