@@ -35,6 +35,8 @@ public abstract class GameTest : IDisposable
         GameManager.initialBuffs = new List<Buff>();
         GameManager.chosenPlayer = "Player_Blue";
         GoogleAPIController.showAds = true;
+        TitleSceneController.tapBegin = false;
+        Application.quitCalled = false;
     }
 
     // The project's Assets folder, wherever the tests were built to.
