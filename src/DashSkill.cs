@@ -62,7 +62,7 @@ public class DashSkill : SpecialSkill
             // The world advances via tick only after the move finishes.
             owner.moveGlobal(delta, destination, () =>
             {
-                GameManager.tick(0);
+                ((PlayerController)owner).endTurn();
             });
         }
         else

@@ -81,7 +81,7 @@ public class GameOverUIController : MonoBehaviour
             s.updateStatCanvas();
         }
         player.GetComponent<PlayerController>().setStats();
-        
+        GetComponent<TopNavUIController>().updateTopNav();
         GetComponent<GoogleAPIController>().destroyAds();
         // destroyAds is called again after 1.5 s as well as right away.
         StartCoroutine(TimerUtil.DelaySeconds(() => {

@@ -107,6 +107,7 @@ public class GoogleAPIController : MonoBehaviour
         else
         {
             GetComponent<GameOverUIController>().clickedAd = false;
+            GetComponent<GameOverUIController>().initButton();
             GetComponent<GameOverUIController>().ContinueGame(true);
         }
     }

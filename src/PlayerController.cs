@@ -100,7 +100,7 @@ public class PlayerController : Actor
     /// Standing on an exit ends the floor (a boss left floors at -2, so this one leads to the Inn
     /// Between); otherwise the world takes its turn.
     /// </summary>
-    private void endTurn()
+    public void endTurn()
     {
         GameObject tile = GameManager.terrainMap[c.x, c.y];
         if (tile != null && tile.GetComponent<ExitTerrain>() != null)

@@ -141,16 +141,19 @@ public class TerrainScript : Entity
 
     /// <summary>
     /// Once a turn: acts on whoever stands here, then counts down; at zero the tile gets its colour
-    /// back and leaves the list.
+    /// back. It stays listed, since GameManager.tick walks the list by index.
     /// </summary>
     public void tickDown()
     {
+        if (turnsLeft <= 0)
+        {
+            return;
+        }
         triggerEffect();
         turnsLeft--;
         if (turnsLeft <= 0)
         {
             GetComponent<SpriteRenderer>().color = baseColor;
-            GameManager.effectiveTerrain.Remove(gameObject);
         }
     }
 }

@@ -66,11 +66,10 @@ public class TopNavUIController : MonoBehaviour
         wepIMG.preserveAspect = true;
         wepIMG.color = (pc.weapon != null ? Color.white : Color.black);
         Image armIMG = findInner(tn, "EquippedArmor", "EquippedArmorInner", "ItemImage").GetComponent<Image>();
-        // Armor durability shown is its defense value.
-        findInner(tn, "EquippedArmor", "DurabilityMarker").GetComponent<Text>().text = pc.armor == null ? string.Empty : string.Concat(pc.armor.defense, " Durability");
+        findInner(tn, "EquippedArmor", "DurabilityMarker").GetComponent<Text>().text = pc.armor == null ? string.Empty : string.Concat(pc.armor.durability, " Durability");
         if(pc.armor != null)
         {
-            findInner(tn, "EquippedArmor", "DurabilityMarker").GetComponent<Text>().color = new Color(1f/pc.armor.defense, 0f, 0f );
+            findInner(tn, "EquippedArmor", "DurabilityMarker").GetComponent<Text>().color = new Color(1f/pc.armor.durability, 0f, 0f );
         }
         armIMG.sprite = Resources.Load<Sprite>("Sprites/" + (pc.armor != null ? pc.armor.sprite : "pixel"));
         armIMG.preserveAspect = true;
