@@ -1,5 +1,7 @@
-// Stand-in for the Google Mobile Ads SDK (not its code): ads that load at once (or fail when GAME_ADS_FAIL=1), show at once, never a purchase.
+// Stand-in for the Google Mobile Ads SDK (not its code): ads that load after half a second (or fail when GAME_ADS_FAIL=1), show at once, never a purchase.
 using System;
+using System.Collections;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -17,8 +19,8 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// LoadAd raises OnAdLoaded, or OnAdFailedToLoad when GAME_ADS_FAIL=1, before it returns.
-    /// A destroyed ad raises nothing more.
+    /// LoadAd raises OnAdLoaded, or OnAdFailedToLoad when GAME_ADS_FAIL=1, half a second later, as
+    /// an ad arrives over the network. A destroyed ad raises nothing more.
     /// </summary>
     public abstract class Ad
     {
@@ -29,16 +31,30 @@ namespace GoogleMobileAds.Api
         protected bool loaded;
         protected bool destroyed;
 
+        private static MonoBehaviour network;
+
         public void LoadAd(AdRequest request)
         {
+            if (network == null)
+            {
+                GameObject o = new GameObject("AdNetwork");
+                UnityEngine.Object.DontDestroyOnLoad(o);
+                network = o.AddComponent<AdNetwork>();
+            }
+            network.StartCoroutine(arrive());
+        }
+
+        private IEnumerator arrive()
+        {
+            yield return new WaitForSeconds(.5f);
             if (destroyed)
             {
-                return;
+                yield break;
             }
             if (Environment.GetEnvironmentVariable("GAME_ADS_FAIL") == "1")
             {
                 OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad to show." });
-                return;
+                yield break;
             }
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
@@ -58,6 +74,10 @@ namespace GoogleMobileAds.Api
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
             }
         }
+    }
+
+    public class AdNetwork : MonoBehaviour
+    {
     }
 
     public class BannerView : Ad

@@ -172,7 +172,9 @@ public class TitleJobsTests : GameTest
         Assert.Null(GameObject.Find("Canvas/Menu3/BuffGroup2"));
 
         Environment.SetEnvironmentVariable("GAME_ADS_FAIL", null);
-        Assert.True(click(unlock));
+        Assert.True(click(unlock, 0f));
+        Assert.Equal("Loading ad...", text(unlock + "/Text"));
+        Host.Run(1f);
         Assert.Null(GameObject.Find("Canvas/Menu3/UnlockBuffGroup"));
         string[] superior = Enumerable.Range(0, 4).Select(i => text("Canvas/Menu3/BuffGroup2/Buff" + i + "/Text")).ToArray();
         Assert.All(superior, b => Assert.NotEmpty(b.Trim()));
