@@ -28,9 +28,6 @@ public class Armor : Item
     {
     }
 
-    /// <summary>
-    /// Same layout as Weapon.ToString: zero stats are left out, durability always shows.
-    /// </summary>
     public override string ToString()
     {
         return string.Format("{0}. {1} {2} {3} {4} {5} Durability.", itemName, description + "\n",

@@ -18,10 +18,6 @@ public class Coordinates
         get { return new Coordinates(0, 0); }
     }
 
-    public Coordinates()
-    {
-    }
-
     public Coordinates(int x, int y)
     {
         this.x = x;

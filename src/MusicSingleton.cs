@@ -53,7 +53,7 @@ public class MusicSingleton : MonoBehaviour
         AudioClip clip = Resources.Load<AudioClip>("Sounds/" + name);
         if (clip != null)
         {
-            instance.sound.PlayOneShot(clip, GameManager.sfxVolume);
+            instance.sound.PlayOneShot(clip);
         }
     }
 

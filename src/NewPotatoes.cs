@@ -25,9 +25,4 @@ public class NewPotatoes : Consumable
         }
         return true;
     }
-
-    public override string ToString()
-    {
-        return $"{itemName}. {description}";
-    }
 }

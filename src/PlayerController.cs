@@ -165,9 +165,6 @@ public class PlayerController : Actor
         }
     }
 
-    /// <summary>
-    /// A foe's bump: damage is its attack less the player's defence, and the armor wears down.
-    /// </summary>
     public override void actedUpon(Actor a)
     {
         if (!(a is AIEnemyController) || !((AIEnemyController)a).isFoe || !gameObject.activeSelf)

@@ -35,9 +35,4 @@ public class QuakeCan : Consumable
         }
         return true;
     }
-
-    public override string ToString()
-    {
-        return $"{itemName}. {description}";
-    }
 }

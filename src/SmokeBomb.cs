@@ -28,9 +28,4 @@ public class SmokeBomb : Consumable
         }
         return true;
     }
-
-    public override string ToString()
-    {
-        return $"{itemName}. {description}";
-    }
 }

@@ -14,9 +14,4 @@ public class TeleportationGyro : Consumable
         Weapon.Teleport();
         return true;
     }
-
-    public override string ToString()
-    {
-        return $"{itemName}. {description}";
-    }
 }

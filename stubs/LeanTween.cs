@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 public enum LeanTweenType
 {
-    linear, easeInCubic, easeOutCubic, easeInOutCubic, easeInCirc, easeOutCirc,
+    linear, easeInCubic, easeOutCubic, easeInCirc, easeOutCirc,
     easeInBack, easeOutBack, easeOutBounce, easeInOutExpo, easeOutSine
 }
 

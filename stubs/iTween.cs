@@ -7,7 +7,7 @@ using UnityEngine.Events;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInOutCubic }
+    public enum EaseType { easeInOutCubic }
 
     class Tween
     {
@@ -65,14 +65,10 @@ public class iTween : MonoBehaviour
     // oncomplete / oncompletetarget / oncompleteparams.
     public static void ValueTo(GameObject target, Hashtable args)
     {
-        object from = args["from"], to = args["to"];
-        string ease = args["easetype"]?.ToString() ?? "linear";
-        string onUpdate = args["onupdate"] as string, onComplete = args["oncomplete"] as string;
-        var t = new Tween { target = target, time = args["time"] == null ? 1f : Convert.ToSingle(args["time"]) };
-        t.update = f =>
-        {
-            if (onUpdate != null) Send(target, onUpdate, Lerp(from, to, Easing.Apply(ease, f)), true);
-        };
+        string ease = args["easetype"].ToString(), onUpdate = (string)args["onupdate"], onComplete = args["oncomplete"] as string;
+        float x = Convert.ToSingle(args["from"]), y = Convert.ToSingle(args["to"]);
+        var t = new Tween { target = target, time = Convert.ToSingle(args["time"]) };
+        t.update = f => Send(target, onUpdate, x + (y - x) * Easing.Apply(ease, f), true);
         t.complete = () =>
         {
             t.update(1f);
@@ -82,19 +78,6 @@ public class iTween : MonoBehaviour
             if (other) Send(other, onComplete, param, param != null);
         };
         Add(t);
-    }
-
-    static object Lerp(object a, object b, float t)
-    {
-        if (a is Vector3 va) return Vector3.LerpUnclamped(va, (Vector3)b, t);
-        if (a is Vector2 v2) return (Vector2)Vector3.LerpUnclamped(v2, (Vector2)b, t);
-        if (a is Color ca)
-        {
-            Color cb = (Color)b;
-            return new Color(ca.r + (cb.r - ca.r) * t, ca.g + (cb.g - ca.g) * t, ca.b + (cb.b - ca.b) * t, ca.a + (cb.a - ca.a) * t);
-        }
-        float x = Convert.ToSingle(a), y = Convert.ToSingle(b);
-        return x + (y - x) * t;
     }
 
     // As SendMessage: every script on the object with that method gets the call.

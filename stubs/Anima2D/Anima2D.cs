@@ -11,9 +11,7 @@ namespace Anima2D
         public Color color = Color.white;
         [SerializeField] float m_Length = 1f;
 
-        public float localLength { get => m_Length; set => m_Length = Mathf.Max(0f, value); }
-        // World length; set in local units.
-        public float length { get => (endPosition - transform.position).magnitude; set => localLength = value; }
+        public float length => (endPosition - transform.position).magnitude;
         public Vector3 endPosition => transform.TransformPoint(new Vector3(m_Length, 0f, 0f));
         public Bone2D parentBone => transform.parent ? transform.parent.GetComponent<Bone2D>() : null;
     }

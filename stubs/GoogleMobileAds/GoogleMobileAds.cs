@@ -11,7 +11,6 @@ namespace GoogleMobileAds.Api
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
-        public string Message;
     }
 
     public class CustomNativeEventArgs : EventArgs
@@ -53,7 +52,7 @@ namespace GoogleMobileAds.Api
             }
             if (Environment.GetEnvironmentVariable("GAME_ADS_FAIL") == "1")
             {
-                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad to show." });
+                OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
                 yield break;
             }
             loaded = true;

@@ -7,13 +7,7 @@ namespace UnityEngine
     {
         public float orthographicSize = 5;
         public Rect rect = new Rect(0, 0, 1, 1);
-        float _aspect = -1;
-
-        public float aspect
-        {
-            get { return _aspect > 0 ? _aspect : Screen.width * rect.width / (Screen.height * rect.height); }
-            set { _aspect = value; }
-        }
+        public float aspect => Screen.width * rect.width / (Screen.height * rect.height);
 
         public static Camera main
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
             Console.Out.WriteLine(prefix + (message == null ? "Null" : message.ToString()).Replace('\n', ' '));
 
         public static void Log(object message) => Write("", message);
-        public static void LogWarning(object message) => Write("Warning: ", message);
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Exception: ", exception);
     }

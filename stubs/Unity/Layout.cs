@@ -258,7 +258,6 @@ namespace UnityEngine
             if (n.kind == 'w' && t.IsPrimitive) return System.Convert.ChangeType(w, t, CultureInfo.InvariantCulture);
             if (t == typeof(Vector2)) { float[] f = Floats(n, 2, 2); return new Vector2(f[0], f[1]); }
             if (t == typeof(Vector3)) { float[] f = Floats(n, 2, 3); return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0); }
-            if (t == typeof(Quaternion)) { float[] f = Floats(n, 3, 3); return Quaternion.Euler(f[0], f[1], f[2]); }
             if (t == typeof(Rect)) { float[] f = Floats(n, 4, 4); return new Rect(f[0], f[1], f[2], f[3]); }
             if (t == typeof(Color) && n.kind == 'w' && w.StartsWith("#") && (w.Length == 7 || w.Length == 9))
             {

@@ -16,8 +16,6 @@ namespace UnityEngine
         [System.NonSerialized] internal bool destroyed;
 
         public virtual string name { get { return _name; } set { _name = value; } }
-        public int GetInstanceID() { return id; }
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
         public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && destroyed); }
         public override int GetHashCode() { return id; }
 
@@ -33,7 +31,6 @@ namespace UnityEngine
         {
             if (obj) PlayerLoop.toDestroy.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

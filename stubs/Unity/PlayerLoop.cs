@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> toDestroy = new List<Object>();
-        internal static string sceneToLoad, activeScene;
+        internal static string sceneToLoad;
         internal static bool asset;   // building a prefab asset: its objects stay outside the scene
         static int batchDepth;        // while > 0, Awake waits for the batch (scene file or Instantiate) to finish
         static readonly List<MonoBehaviour> batch = new List<MonoBehaviour>();
@@ -182,7 +182,6 @@ namespace UnityEngine
                 if (!g.destroyed && g.transform.parent is null && !g.keep) DestroyNow(g);
             FlushDestroys();
             EventSystem.current.currentSelectedGameObject = null;
-            activeScene = name;
             Layout.Build(file, false);
         }
 
@@ -195,7 +194,7 @@ namespace UnityEngine
             toDestroy.Clear();
             batch.Clear();
             batchDepth = 0;
-            sceneToLoad = activeScene = null;
+            sceneToLoad = null;
         }
     }
 }

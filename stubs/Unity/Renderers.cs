@@ -3,41 +3,25 @@ namespace UnityEngine
 {
     public class Sprite : Object { }
 
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Sprite sprite { get; set; }
-        [SerializeField] Color m_Color = Color.white;
-        public Color color { get => m_Color; set => m_Color = value; }
+        public Color color { get; set; } = Color.white;
     }
 
-    // Only remembers what it was asked to do.
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-        public void Emit(int count) { particleCount += count; }
+        public void Play() { }
+        public void Emit(int count) { }
     }
 
     public class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public override string ToString() => text;
     }
 
-    public class AudioClip : Object
-    {
-        public AudioClip() { }
-        public AudioClip(string name) { this.name = name; }
-        public float length => 0f;
-    }
+    public class AudioClip : Object { }
 
     // The sound device: keeps what is playing, at what volume, muted or not.
     public class AudioSource : Behaviour
@@ -50,7 +34,6 @@ namespace UnityEngine
         public AudioClip lastOneShot { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Resources: assets under Assets/Resources, null when missing (not Unity's code).
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Type = System.Type;
 
 namespace UnityEngine
@@ -37,11 +36,11 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static Object Load(string path, Type systemTypeInstance)
+        static Object Load(string path, Type type)
         {
             if (!cache.TryGetValue(path, out Object o)) cache[path] = o = Read(path);
-            if (o is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
-            return systemTypeInstance.IsInstanceOfType(o) ? o : null;
+            if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
+            return type.IsInstanceOfType(o) ? o : null;
         }
 
         static Object Read(string path)
@@ -49,8 +48,8 @@ namespace UnityEngine
             string file = Path.Combine(AssetsPath, "Resources", path), name = Path.GetFileName(path);
             Object o = null;
             if (File.Exists(file + ".prefab")) o = Layout.Build(file + ".prefab", true)[0];
-            else if (new[] { ".txt", ".csv" }.FirstOrDefault(e => File.Exists(file + e)) is string text) o = new TextAsset(File.ReadAllText(file + text));
-            else if (new[] { ".wav", ".ogg" }.Any(e => File.Exists(file + e))) o = new AudioClip();
+            else if (File.Exists(file + ".txt")) o = new TextAsset(File.ReadAllText(file + ".txt"));
+            else if (File.Exists(file + ".wav")) o = new AudioClip();
             if (o != null) o.name = name;
             return o;
         }

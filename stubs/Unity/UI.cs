@@ -2,13 +2,12 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    // Calls a method by name (public or not, declared on the type or a base), converting the argument.
+    // Calls a method by name (public or not, declared on the type or a base) with the argument, if any.
     internal static class MethodCaller
     {
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -26,30 +25,13 @@ namespace UnityEngine.Events
             return fallback;
         }
 
-        internal static object Convert(object arg, Type type)
-        {
-            if (arg == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
-            if (type.IsInstanceOfType(arg)) return arg;
-            if (arg is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
-            if (arg is Component c && type == typeof(GameObject)) return c.gameObject;
-            if (type.IsEnum) return arg is string s ? Enum.Parse(type, s) : Enum.ToObject(type, arg);
-            return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
-        }
-
         // Returns false when the target has no such method.
         internal static bool Call(object target, string name, object arg, bool withArgument)
         {
             MethodInfo m = Find(target.GetType(), name, withArgument);
             if (m == null) return false;
-            ParameterInfo[] ps = m.GetParameters();
-            try
-            {
-                m.Invoke(target, ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) });
-            }
-            catch (TargetInvocationException e) when (e.InnerException != null)
-            {
-                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-            }
+            // A missing value-type argument goes in as its default.
+            m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { arg }, null);
             return true;
         }
     }
@@ -85,7 +67,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
