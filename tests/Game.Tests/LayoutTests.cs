@@ -31,7 +31,7 @@ public class LayoutTests : GameTest
     }
 
     [Fact]
-    public void everyPrefabAndSceneTheCodeNamesLoadsWithItsHandlers()
+    public void EveryPrefabAndSceneTheCodeNamesLoadsWithItsHandlers()
     {
         string prefabs = Path.Combine(assets(), "Resources", "Prefabs");
         List<string> names = Directory.GetFiles(prefabs, "*.prefab", SearchOption.AllDirectories)

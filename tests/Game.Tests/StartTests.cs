@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests : GameTest
 {
     [Fact]
-    public void typedCommandsPlayFromTheTitleIntoTheFirstFloor()
+    public void TypedCommandsPlayFromTheTitleIntoTheFirstFloor()
     {
         string commands = Path.Combine(dataPath, "commands.txt");
         File.WriteAllLines(commands, new[] {
