@@ -130,7 +130,7 @@ public static class Program
             s.AppendLine(path + ": " + text.text.Replace("\n", " / "));
         }
         Button button = t.GetComponent<Button>();
-        if (button && button.interactable)
+        if (button && Host.Clickable(button))
         {
             s.AppendLine("[" + path + "]");
         }

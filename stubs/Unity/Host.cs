@@ -41,11 +41,42 @@ namespace UnityEngine
                     t = t.children.Where(c => c.name == n[0] && c.gameObject.activeSelf).ElementAtOrDefault(n.Length > 1 ? int.Parse(n[1]) : 0);
                 }
                 Button b = t?.GetComponent<Button>();
-                if (b == null || !b.interactable || !b.enabled) continue;
+                if (b == null || !Clickable(b)) continue;
                 EventSystem.current.currentSelectedGameObject = b.gameObject;
                 PlayerLoop.Guard(() => b.onClick.Invoke());
                 return true;
             }
+            return false;
+        }
+
+        public static bool Clickable(Button b)
+        {
+            return b.interactable && b.enabled && !covered(b.transform);
+        }
+
+        // A panel drawn after the button whose graphic stretches over its parent (a menu's background)
+        // takes the click, as Unity's raycast would.
+        static bool covered(Transform button)
+        {
+            bool after = false;
+            foreach (Transform t in Roots().SelectMany(r => drawn(r.transform)))
+            {
+                if (t == button) after = true;
+                else if (after && !inside(t, button) && t is RectTransform r && r.anchorMin == Vector2.zero
+                    && r.anchorMax == new Vector2(1, 1) && t.GetComponent<Graphic>() != null) return true;
+            }
+            return false;
+        }
+
+        static IEnumerable<Transform> drawn(Transform t)
+        {
+            if (!t.gameObject.activeSelf) return Enumerable.Empty<Transform>();
+            return new[] { t }.Concat(t.children.ToList().SelectMany(drawn));
+        }
+
+        static bool inside(Transform t, Transform ancestor)
+        {
+            for (; !(t is null); t = t.parent) if (t == ancestor) return true;
             return false;
         }
 

@@ -422,6 +422,8 @@ public class FloorJobsTests : GameTest
         bare(0, 3, 4);
         pc.gold = 200;
         slain();
+        // The menu under the game-over screen cannot be reached.
+        Assert.False(Host.Click("Canvas/TopNav/TopNavInner/MenuButton"));
         Assert.Equal("Pay 100 Gold", text("GameOverMenu/GameOverMenuInner/CoinsOption/Text"));
         Assert.Equal("View Ad (5 left)", text("GameOverMenu/GameOverMenuInner/AdOption/Text"));
         Assert.True(Host.Click(over + "CoinsOption"));

@@ -135,6 +135,7 @@ public class TitleJobsTests : GameTest
         Assert.Equal("Knight\nGrasslands, Floor 1\nGold: 0\nHealth: 30/30", text(Details + "/Text"));
         click(Details + "/Image/DeleteButton");
         Assert.Equal(new[] { "Continue with Dragoon", "New Game" }, slots());
+        Assert.Equal("Choose a save slot.", text(Details + "/Text"));
         Assert.Equal("Player_Dragoon_Red", FileHandler.Instance.LoadAll().list.Single().name);
 
         // A new slot's details offer no Delete.
