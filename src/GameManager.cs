@@ -76,6 +76,7 @@ public class GameManager : MonoBehaviour
             }
             // Buffs are applied once, then cleared so the next scene does not apply them again.
             initialBuffs = new List<Buff>();
+            FileHandler.Instance.Save(player.GetComponent<PlayerController>().getPlayerSaveData());
         }
 
 

@@ -185,6 +185,12 @@ public class TitleJobsTests : GameTest
         Assert.True(click("Canvas/Menu3/BuffGroup1/Buff0"));
         Assert.Equal(superior[1], GameManager.initialBuffs[0].ToString());
         Assert.Equal(2, GameManager.initialBuffs.Count);
+        // The run's first save holds what the buffs gave.
+        click("Canvas/Menu3/StartButton", 3f);
+        PlayerSaveData now = GameManager.player.GetComponent<PlayerController>().getPlayerSaveData();
+        PlayerSaveData saved = FileHandler.Instance.Load(GameManager.saveId);
+        Assert.Equal(new[] { now.buffs.Count, now.gold, now.baseAtk, now.baseDef, now.baseAcc, now.baseMaxHP, now.baseHarvestPower },
+            new[] { saved.buffs.Count, saved.gold, saved.baseAtk, saved.baseDef, saved.baseAcc, saved.baseMaxHP, saved.baseHarvestPower });
         noErrors();
     }
 
