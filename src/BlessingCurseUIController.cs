@@ -153,8 +153,9 @@ public class BlessingCurseUIController : MonoBehaviour
         GetComponent<UICanvasController>().playerMovementLockedByMenu();
     }
 
-    public void delayPerformBuffs(int i)
+    public void delayPerformBuffs(int i, List<int> buffs = null)
     {
+        buffs = buffs ?? this.buffs; // the rolls paid for, not those of a menu opened meanwhile
          PlayerController pc = GameManager.player.GetComponent<PlayerController>();
         StartCoroutine(TimerUtil.DelaySeconds(() =>
         {
@@ -189,7 +190,7 @@ public class BlessingCurseUIController : MonoBehaviour
                     }
                 }
                 i++;
-                delayPerformBuffs(i);
+                delayPerformBuffs(i, buffs);
             }
             else
             {

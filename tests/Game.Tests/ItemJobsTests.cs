@@ -543,6 +543,15 @@ public class ItemJobsTests : GameTest
             click(BC + "SelectButton");
             Assert.Equal(300 - cost, pc.gold);
             Assert.Null(GameManager.entityMap[3, 4]);
+            if (visitor == "Priest")
+            {
+                // a heretic met while the blessing is still being given curses nobody
+                Host.Run(0.2f);
+                string state = $"{pc.gold} {pc.health} {pc.atk} {pc.def} {pc.acc} {pc.harvestPower} {pc.buffs.Count} {pc.inventory.Count}";
+                bump("Heretic", 1);
+                Assert.Equal(state, $"{pc.gold} {pc.health} {pc.atk} {pc.def} {pc.acc} {pc.harvestPower} {pc.buffs.Count} {pc.inventory.Count}");
+                click(BC + "CloseButton");
+            }
             Host.Run(1f);
             Assert.True(floats().Count >= before + (visitor == "Priest" ? 1 : 2));
         }
