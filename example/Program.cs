@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -127,7 +128,8 @@ public static class Program
         Text text = t.GetComponent<Text>();
         if (text && !string.IsNullOrEmpty(text.text))
         {
-            s.AppendLine(path + ": " + text.text.Replace("\n", " / "));
+            // Rich-text tags are drawn, not shown.
+            s.AppendLine(path + ": " + Regex.Replace(text.text, "</?color[^>]*>", "").Replace("\n", " / "));
         }
         Button button = t.GetComponent<Button>();
         if (button && Host.Clickable(button))
