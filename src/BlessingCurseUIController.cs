@@ -155,7 +155,7 @@ public class BlessingCurseUIController : MonoBehaviour
 
     public void delayPerformBuffs(int i, List<int> buffs = null)
     {
-        buffs = buffs ?? this.buffs; // the rolls paid for, not those of a menu opened meanwhile
+        buffs = buffs ?? this.buffs; // The rolls paid for, not those of a menu opened since.
          PlayerController pc = GameManager.player.GetComponent<PlayerController>();
         StartCoroutine(TimerUtil.DelaySeconds(() =>
         {
