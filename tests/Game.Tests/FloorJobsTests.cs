@@ -100,15 +100,6 @@ public class FloorJobsTests : GameTest
         return o.GetComponent<Collectible>();
     }
 
-    static void swipe(int dx, int dy)
-    {
-        Vector2 from = new Vector2(300, 480);
-        Host.PointerDown(from);
-        Host.Frame();
-        Host.PointerUp(from + new Vector2(dx, dy) * 120f);
-        Host.Run(1f);
-    }
-
     static string text(string path)
     {
         Transform t = GameObject.Find("Canvas").transform;

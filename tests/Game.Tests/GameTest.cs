@@ -60,6 +60,16 @@ public abstract class GameTest : IDisposable
         return GameManager.player.GetComponent<PlayerController>();
     }
 
+    /// <summary>A finger dragged across the screen: (1, 0) is a swipe to the right.</summary>
+    protected static void swipe(int dx, int dy)
+    {
+        Vector2 from = new Vector2(300, 480);
+        Host.PointerDown(from);
+        Host.Frame();
+        Host.PointerUp(from + new Vector2(dx, dy) * 120f);
+        Host.Run(1f);
+    }
+
     /// <summary>Fails the test with the first exception a script threw.</summary>
     protected void noErrors()
     {

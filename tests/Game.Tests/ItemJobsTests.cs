@@ -87,15 +87,6 @@ public class ItemJobsTests : GameTest
             .Select(t => t.GetComponent<Text>().text).ToList();
     }
 
-    static void swipe(int dx, int dy)
-    {
-        Vector2 from = new Vector2(300, 480);
-        Host.PointerDown(from);
-        Host.Frame();
-        Host.PointerUp(from + new Vector2(dx, dy) * 120f);
-        Host.Run(1f);
-    }
-
     void openMenu()
     {
         if (!find("Canvas/MainMenu").gameObject.activeSelf)
