@@ -186,16 +186,8 @@ public class LeanTween : MonoBehaviour
         float dt = Time.deltaTime;
         foreach (LTDescr d in tweens.ToArray())
         {
-            try
-            {
-                if (d.Step(dt)) tweens.Remove(d);
-            }
-            catch (Exception e)
-            {
-                tweens.Remove(d);
-                Host.Exceptions.Add(e);
-                Debug.LogException(e);
-            }
+            // A completion that throws is logged as a script's error, and its tween ends.
+            if (!PlayerLoop.Guard(() => { if (d.Step(dt)) tweens.Remove(d); })) tweens.Remove(d);
         }
     }
 }

@@ -92,20 +92,15 @@ public class iTween : MonoBehaviour
         float dt = Time.deltaTime;
         foreach (Tween t in tweens.ToArray())
         {
-            try
-            {
-                if (!t.target) { tweens.Remove(t); continue; }
-                t.passed += dt;
-                if (t.passed < t.time) { t.update(t.passed / t.time); continue; }
-                tweens.Remove(t);
-                t.complete();
-            }
-            catch (Exception e)
+            if (!t.target)
             {
                 tweens.Remove(t);
-                Host.Exceptions.Add(e);
-                Debug.LogException(e);
+                continue;
             }
+            t.passed += dt;
+            bool over = t.passed >= t.time;
+            if (over) tweens.Remove(t);
+            if (!PlayerLoop.Guard(() => { if (over) t.complete(); else t.update(t.passed / t.time); })) tweens.Remove(t);
         }
     }
 }

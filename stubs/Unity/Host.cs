@@ -27,7 +27,8 @@ namespace UnityEngine
             for (int i = (int)System.Math.Ceiling(seconds * 30 - 1e-3); i > 0; i--) Frame();
         }
 
-        // Clicks the button at a path from a root ("Canvas/Menu/PlayButton") if it is active and interactable;
+        // Clicks the button at a path from a root ("Canvas/Menu/PlayButton") if it is active, interactable and
+        // not under an open menu;
         // "Name[2]" is the third active child of that name.
         public static bool Click(string path)
         {
