@@ -128,6 +128,7 @@ public class GameManager : MonoBehaviour
             else
             {
                 Debug.Log("PSD IS NOT NULL " + psd.name);
+                initialBuffs = new List<Buff>(); // starting buffs are for a new game only
                 player = GameManager.inst(psd.name);
                 player.GetComponent<PlayerController>().setPlayerData(psd);
             }
@@ -169,11 +170,10 @@ public class GameManager : MonoBehaviour
         
         else
         {
-            // Past the last level the run is reset and the win scene loads; return skips level
+            // Past the last level the win scene loads (and resets the run); return skips level
             // generation.
             if (floors == -1 && currentLevel > maxLevel)
             {
-                reset();
                 SceneManager.LoadScene("GameWinScene");
                 return;
             }
@@ -326,7 +326,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Recursively runs act for each non-player entity in list order, then ticks terrain effects
     /// and the player's tick once index passes the end. The act callback may run later than
-    /// setStats and the next entity's turn.
+    /// checkBuffs and the next entity's turn.
     /// </summary>
     public static void tick(int index)
     {
@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour
                         entity.GetComponent<TerrainEffectorScript>().effectTerrain();
                     }
                 });
-                entity.GetComponent<AIPlayerController>().setStats();
+                entity.GetComponent<AIPlayerController>().checkBuffs(0, 1);
                 tick(++index);
             }
             else

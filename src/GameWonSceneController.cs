@@ -7,6 +7,7 @@ public class GameWonSceneController : MonoBehaviour
     void Start()
     {
         MusicSingleton.playAudio("The-Magic-Box_Lopping_Epilogue");
+        GameManager.reset();
     }
     /// <summary>
     /// Advances from the victory screen to the credits scene, playing the button sound first.

@@ -139,6 +139,14 @@ public class PlayerController : Actor
         _canInteractWithMap = true;
         checkBuffs(1, 0);
         restartBreath();
+        // The floor's GameManager.Start gives the player its highlight; the last floor's goes.
+        foreach (Transform child in transform)
+        {
+            if (child.name == "PlayerHighlight")
+            {
+                Destroy(child.gameObject);
+            }
+        }
     }
 
     private void restartBreath()

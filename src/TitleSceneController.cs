@@ -59,6 +59,8 @@ public class TitleSceneController : MonoBehaviour
     void Start()
     {
         getPrefs();
+        // Buffs picked on an earlier visit are dropped, as their buttons are offered afresh.
+        GameManager.initialBuffs = new List<Buff>();
         fade.SetActive(true);
         MusicSingleton.playAudio("Haunted-Hollow_Title");
         characters = new string[][]{knight, templar, ranger, dragoon};

@@ -271,7 +271,7 @@ public class UICanvasController : MonoBehaviour
 				return item.itemName == currentItem.itemName;
 			});
 			if(recipeItem != null && recipeItem.amount > 0){
-				removeFromCraftItems(new Item[]{new Item(currentItem.itemName, currentItem.amount, 0)});
+				removeFromCraftItems(new Item[]{new Item(currentItem.itemName, recipeItem.amount, 0)});
 			}
 			if(!pc.inventory.Contains(currentItem)){
 				currentItem = null;

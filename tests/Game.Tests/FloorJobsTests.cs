@@ -344,6 +344,7 @@ public class FloorJobsTests : GameTest
         new Buff(true, defense: 2, floors: 2, name: "Guard").applyBuff(pc);
         takeExit();
         Assert.Equal("2", text("TopNav/TopNavInner/Floor"));
+        Assert.Single(pc.transform.Cast<Transform>(), t => t.name == "PlayerHighlight");
         Assert.Equal(1, pc.buffs[0].floors);
         Assert.Equal(1, FileHandler.Instance.Load(GameManager.saveId).floors);
         bare(0, 3, 4);
@@ -390,6 +391,16 @@ public class FloorJobsTests : GameTest
         Assert.NotNull(GameObject.Find("Canvas").GetComponent<GameWonSceneController>());
         Assert.Null(FileHandler.Instance.Load(id));
         Assert.True(GameManager.player == null);
+        // On through the credits to the title, which offers no run to continue.
+        Assert.True(Host.Click("Canvas/NextButton"));
+        Host.Run(1f);
+        Assert.True(Host.Click("Canvas/BackButton"));
+        Host.Run(2f);
+        swipe(0, 0);
+        Host.Run(0.5f);
+        Assert.Equal("New Game", text("Menu0/SaveMenuInner/SaveFile/Text"));
+        Assert.Equal(1, GameObject.Find("Canvas/Menu0/SaveMenuInner").transform.childCount);
+        noErrors();
     }
 
     const string over = "Canvas/GameOverMenu/GameOverMenuInner/";
@@ -564,6 +575,16 @@ public class FloorJobsTests : GameTest
         pc.reset();
         Assert.Empty(pc.buffs);
         Assert.Equal(3, pc.atk);
+        // A monster's buffs lose a turn on each of its turns.
+        AIEnemyController goblin = put<AIEnemyController>("Goblin", 0, 8);
+        Host.Frame();
+        int atk = goblin.atk;
+        new Buff(true, attack: -5, turns: 2, name: "Tranqs", isGood: false).applyBuff(goblin);
+        swipe(0, -1);
+        Assert.Equal(atk - 5, goblin.atk);
+        swipe(0, -1);
+        Assert.Empty(goblin.buffs);
+        Assert.Equal(atk, goblin.atk);
         noErrors();
     }
 

@@ -161,8 +161,10 @@ public class ItemJobsTests : GameTest
         Assert.Equal(0, count("Wood"));
         Assert.Equal(2, count("Thick Wood Club"));
         select("Thick Wood Club");
+        click(Sel + "AddToRecipeButton");
         click(Sel + "DestroyAllButton");
         Assert.Equal(0, count("Thick Wood Club"));
+        Assert.Equal("", text(Menu + "InventoryTab/CraftRow/CraftSlot0/Count"));
         Assert.Equal("", text(Sel + "SelectedItemInfo"));
 
         click(Menu + "CloseButton");
@@ -184,6 +186,8 @@ public class ItemJobsTests : GameTest
         Assert.Equal(CraftManager.masterRecipeList.Count, list.childCount);
         Assert.StartsWith("Thick Wood Club.", row(0));
         Assert.StartsWith("Stone Dagger.", row(1));
+        Transform buttons = list.GetChild(0).Find("CraftItemInner/CraftButtonContainer");
+        Assert.Equal(new[] { "Craft", "Craft All" }, buttons.Cast<Transform>().Select(b => b.GetComponentInChildren<Text>().text));
         give("Stone", 3);
         click(Menu + "Tabs/ItemsTabButton");
         click(Menu + "Tabs/RecipesTabButton");

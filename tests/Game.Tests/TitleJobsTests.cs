@@ -47,6 +47,16 @@ public class TitleJobsTests : GameTest
         return w.ToString();
     }
 
+    /// <summary>Escape, the phone's back button, steps back through the title's menus.</summary>
+    static void escape(int menus)
+    {
+        for (int i = 0; i < menus; i++)
+        {
+            Host.Key(KeyCode.Escape);
+            Host.Run(1.5f);
+        }
+    }
+
     /// <summary>A first launch: the title, then a tap to begin opens the save list.</summary>
     void begin()
     {
@@ -108,6 +118,14 @@ public class TitleJobsTests : GameTest
         Assert.True(click("Canvas/Menu3/BuffGroup1/Buff2"));
         Assert.False(click("Canvas/Menu3/BuffGroup1/Buff0"));
         Assert.Equal(buffs[2], GameManager.initialBuffs.Single().ToString());
+        // Back through the tutorial, the group is offered afresh and its one pick replaces the first.
+        escape(2);
+        click("Canvas/Menu1/TutorialButton", 1.5f);
+        click("Canvas/ReturnButton", 3f);
+        click("Canvas/Menu1/PlayButton", 1.5f);
+        click("Canvas/Menu2/NextButton", 1.5f);
+        Assert.True(click("Canvas/Menu3/BuffGroup1/Buff0"));
+        Assert.Equal(text("Canvas/Menu3/BuffGroup1/Buff0/Text"), GameManager.initialBuffs.Single().ToString());
 
         foreach (string menu in new[] { "Menu2", "Menu1", "Menu0" })
         {
@@ -289,6 +307,13 @@ public class TitleJobsTests : GameTest
         restart("again");
         begin();
         Assert.Equal(new[] { "Continue with Templar", "New Game" }, slots());
+        // A buff picked for a new game stays with it, not with the run continued instead.
+        click(Slots + "/SaveFile[1]");
+        click(Details + "/Image/NextButton", 1.5f);
+        click("Canvas/Menu1/PlayButton", 1.5f);
+        click("Canvas/Menu2/NextButton", 1.5f);
+        Assert.True(click("Canvas/Menu3/BuffGroup1/Buff0"));
+        escape(3);
         click(Slots + "/SaveFile");
         Assert.Equal("Templar\n" + LevelGenerator.levelNameProper[2] + ", Floor 2\nGold: 345\nHealth: 9/" + pc.maxHealth, text(Details + "/Text"));
         click(Details + "/Image/NextButton", 1.5f);
