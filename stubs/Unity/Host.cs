@@ -11,7 +11,7 @@ namespace UnityEngine
         public static List<System.Exception> Exceptions = new List<System.Exception>();
         static bool seeded;
 
-        // Builds the scene now (Awake runs); Start runs on the next frame.
+        // Builds the scene (a name in Assets/Scenes, or a .scene file's path) now (Awake runs); Start runs on the next frame.
         public static void LoadScene(string name)
         {
             string seed = System.Environment.GetEnvironmentVariable("GAME_SEED");

@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         class Node
         {
-            public char kind;   // 'w' bare word (also &ref, @asset, #colour), 'q' quoted, '(' '[' '{' groups
+            public char kind;   // 'w' bare word (also &ref, @asset, #colour), 'q' quoted, '(' '[' '{' groups ('{' may follow a type name, kept in text)
             public string text;
             public readonly List<Node> items = new List<Node>();
             public readonly List<string> names = new List<string>();
@@ -139,15 +139,18 @@ namespace UnityEngine
             return g;
         }
 
-        Type ComponentType(string name)
+        Type ComponentType(string name) { return FindType(name, typeof(Component)); }
+
+        // A type of the stand-ins or the game, by name or full name, that is one of baseType's.
+        Type FindType(string name, Type baseType)
         {
-            if (types.TryGetValue(name, out Type t)) return t;
+            if (types.TryGetValue(baseType.Name + ":" + name, out Type t)) return t;
             try { Assembly.Load("Game"); } catch (Exception) { }
             t = System.AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
-                .FirstOrDefault(x => (x.Name == name || x.FullName == name) && typeof(Component).IsAssignableFrom(x));
-            return types[name] = t ?? (Type)Fail("unknown component type " + name);
+                .FirstOrDefault(x => (x.Name == name || x.FullName == name) && baseType.IsAssignableFrom(x));
+            return types[baseType.Name + ":" + name] = t ?? (Type)Fail("unknown " + baseType.Name + " type " + name);
         }
 
         GameObject Find(string path)
@@ -244,8 +247,12 @@ namespace UnityEngine
                 return new Node { kind = 'q', text = b.ToString() };
             }
             int start = i;
-            while (i < s.Length && !(nested && ",)]}".IndexOf(s[i]) >= 0)) i++;
-            return new Node { kind = 'w', text = s.Substring(start, i - start).Trim() };
+            while (i < s.Length && s[i] != '{' && !(nested && ",)]}".IndexOf(s[i]) >= 0)) i++;
+            string word = s.Substring(start, i - start).Trim();
+            if (i == s.Length || s[i] != '{') return new Node { kind = 'w', text = word };
+            Node typed = Parse(s, ref i, nested);   // "Type {...}": an object of that type
+            typed.text = word;
+            return typed;
         }
 
         object Convert(Node n, Type t)
@@ -276,6 +283,7 @@ namespace UnityEngine
                 return items;
             }
             if (typeof(Object).IsAssignableFrom(t) || t.IsInterface) return Ref(n, t);
+            if (n.kind == '{' && n.text != null) t = FindType(n.text, t);
             if (n.kind == '{' && !t.IsAbstract)
             {
                 object o = Object.New(t);

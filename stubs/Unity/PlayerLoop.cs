@@ -171,7 +171,7 @@ namespace UnityEngine
 
         internal static void LoadNow(string name)
         {
-            string file = Path.Combine(Resources.AssetsPath, "Scenes", name + ".scene");
+            string file = name.EndsWith(".scene") ? name : Path.Combine(Resources.AssetsPath, "Scenes", name + ".scene");
             if (!File.Exists(file))
             {
                 Guard(() => throw new FileNotFoundException("Scene '" + name + "' couldn't be loaded: no " + file));

@@ -1,6 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
+using System.IO;
+using System.Runtime.CompilerServices;
 using Anima2D;
 using UnityEngine;
 using UnityEngine.UI;
@@ -138,51 +138,40 @@ public class EffectsTests : GameTest
         noErrors();
     }
 
-    static Bone2D bone(string name, Transform parent, Vector3 at)
+    // The IK example's layout (README), as its program loads it.
+    static string rig([CallerFilePath] string file = "")
     {
-        Bone2D b = new GameObject(name).AddComponent<Bone2D>();
-        b.transform.SetParent(parent);
-        b.transform.position = at;
-        return b;
+        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..", "example", "Rig", "Rig.scene"));
     }
 
-    [Fact]
-    public void IkGroupLimbAndCcdReachTargetsAndControlFollowsBone()
-    {
-        Bone2D upper = bone("Upper", null, Vector3.zero), lower = bone("Lower", upper.transform, new Vector3(1, 0, 0));
-        Bone2D c0 = bone("C0", null, new Vector3(5, 0, 0)), c1 = bone("C1", c0.transform, new Vector3(6, 0, 0));
-        Bone2D c2 = bone("C2", c1.transform, new Vector3(7, 0, 0));
-        Transform limbTarget = new GameObject("LimbTarget").transform, chainTarget = new GameObject("ChainTarget").transform;
-        IkGroup group = new GameObject("IkGroup").AddComponent<IkGroup>();
-        var limb = new IkSolver2DLimb();
-        Ik2D limbIk = group.gameObject.AddComponent<Ik2D>(), chainIk = group.gameObject.AddComponent<Ik2D>();
-        limbIk.target = limbTarget; limbIk.endBone = lower; limbIk.numBones = 2; limbIk.solver = limb;
-        chainIk.target = chainTarget; chainIk.endBone = c2; chainIk.numBones = 3; chainIk.solver = new IkSolver2DCCD();
-        var list = (List<Ik2D>)typeof(IkGroup).GetField("m_IkComponents", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(group);
-        list.Add(limbIk);
-        list.Add(chainIk);
-        Control control = new GameObject("Control").AddComponent<Control>();
-        control.bone = c2;
+    static bool near(Vector3 a, Vector3 b) => (a - b).magnitude < 0.01f;
 
-        limbTarget.position = new Vector3(1, 1, 0);
-        chainTarget.position = new Vector3(6, 1.5f, 0);
+    [Fact]
+    public void IkExampleLimbAndCcdReachTargetsAndControlFollowsBone()
+    {
+        Host.LoadScene(rig());
         Host.Run(0.5f);
-        Assert.True((lower.endPosition - limbTarget.position).magnitude < 0.01f && (lower.transform.position - new Vector3(1, 0, 0)).magnitude < 0.01f);
-        Assert.True((c2.endPosition - chainTarget.position).magnitude < 0.01f, c2.endPosition.ToString());
-        Assert.Equal(c2.transform.position, control.transform.position);
-        Assert.Equal(c2.transform.rotation, control.transform.rotation);
-        limb.flip = true;
+        Bone2D forearm = GameObject.Find("Arm/Forearm").GetComponent<Bone2D>(), tip = GameObject.Find("Tail/Tail1/Tail2").GetComponent<Bone2D>();
+        Transform armTarget = GameObject.Find("ArmTarget").transform, tailTarget = GameObject.Find("TailTarget").transform;
+        Transform control = GameObject.Find("Control").transform;
+        Ik2D arm = GameObject.Find("ArmIk").GetComponent<Ik2D>();
+        // The layout flips the limb: the elbow bends the other way.
+        Assert.True(near(forearm.endPosition, armTarget.position) && near(forearm.transform.position, new Vector3(0, 1, 0)));
+        Assert.True(near(tip.endPosition, tailTarget.position));
+        Assert.Equal(tip.transform.position, control.position);
+        Assert.Equal(tip.transform.rotation, control.rotation);
+        ((IkSolver2DLimb)arm.solver).flip = false;
         Host.Run(0.2f);
-        Assert.True((lower.endPosition - limbTarget.position).magnitude < 0.01f && (lower.transform.position - new Vector3(0, 1, 0)).magnitude < 0.01f);
+        Assert.True(near(forearm.endPosition, armTarget.position) && near(forearm.transform.position, new Vector3(1, 0, 0)));
 
         // Out of reach: both chains stretch straight toward their targets.
-        limbTarget.position = new Vector3(-3, -3, 0);
-        chainTarget.position = new Vector3(5, 10, 0);
+        armTarget.position = new Vector3(-3, -3, 0);
+        tailTarget.position = new Vector3(5, 10, 0);
         Host.Run(1f);
-        Assert.True((lower.endPosition - new Vector3(-1.414f, -1.414f, 0)).magnitude < 0.01f);
-        Assert.True((c2.endPosition - new Vector3(5, 3, 0)).magnitude < 0.01f && (c1.transform.position - new Vector3(5, 1, 0)).magnitude < 0.01f);
-        Assert.Equal(c2.transform.position, control.transform.position);
-        Assert.False(limbIk.enabled);
+        Assert.True(near(forearm.endPosition, new Vector3(-1.414f, -1.414f, 0)));
+        Assert.True(near(tip.endPosition, new Vector3(5, 3, 0)) && near(GameObject.Find("Tail/Tail1").transform.position, new Vector3(5, 1, 0)));
+        Assert.Equal(tip.transform.position, control.position);
+        Assert.False(arm.enabled);
         noErrors();
     }
 }
