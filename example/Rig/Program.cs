@@ -6,7 +6,7 @@ using System.IO;
 using Anima2D;
 using UnityEngine;
 
-public static class Program
+public static class IkExample
 {
     public static int Main(string[] args)
     {

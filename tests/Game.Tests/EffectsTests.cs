@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using Anima2D;
 using UnityEngine;
 using UnityEngine.UI;
@@ -138,31 +137,35 @@ public class EffectsTests : GameTest
         noErrors();
     }
 
-    // The IK example's layout (README), as its program loads it.
-    static string rig([CallerFilePath] string file = "")
-    {
-        return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..", "example", "Rig", "Rig.scene"));
-    }
-
     static bool near(Vector3 a, Vector3 b) => (a - b).magnitude < 0.01f;
 
     [Fact]
     public void IkExampleLimbAndCcdReachTargetsAndControlFollowsBone()
     {
-        Host.LoadScene(rig());
-        Host.Run(0.5f);
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            IkExample.Main(new string[0]);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.Contains("ArmIk: target (-1.00, 1.00), tip (-1.00, 1.00)", output.ToString());
+        Assert.Contains("TailIk: target (4.00, 2.00), tip (4.00, 2.00)", output.ToString());
+        // Rig.scene stays loaded: its flipped limb bends the elbow the other way.
         Bone2D forearm = GameObject.Find("Arm/Forearm").GetComponent<Bone2D>(), tip = GameObject.Find("Tail/Tail1/Tail2").GetComponent<Bone2D>();
         Transform armTarget = GameObject.Find("ArmTarget").transform, tailTarget = GameObject.Find("TailTarget").transform;
         Transform control = GameObject.Find("Control").transform;
         Ik2D arm = GameObject.Find("ArmIk").GetComponent<Ik2D>();
-        // The layout flips the limb: the elbow bends the other way.
-        Assert.True(near(forearm.endPosition, armTarget.position) && near(forearm.transform.position, new Vector3(0, 1, 0)));
-        Assert.True(near(tip.endPosition, tailTarget.position));
+        Assert.True(near(forearm.transform.position, new Vector3(-1, 0, 0)));
         Assert.Equal(tip.transform.position, control.position);
         Assert.Equal(tip.transform.rotation, control.rotation);
         ((IkSolver2DLimb)arm.solver).flip = false;
         Host.Run(0.2f);
-        Assert.True(near(forearm.endPosition, armTarget.position) && near(forearm.transform.position, new Vector3(1, 0, 0)));
+        Assert.True(near(forearm.endPosition, armTarget.position) && near(forearm.transform.position, new Vector3(0, 1, 0)));
 
         // Out of reach: both chains stretch straight toward their targets.
         armTarget.position = new Vector3(-3, -3, 0);
