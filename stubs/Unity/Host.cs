@@ -11,7 +11,8 @@ namespace UnityEngine
         public static List<System.Exception> Exceptions = new List<System.Exception>();
         static bool seeded;
 
-        // Builds the scene (a name in Assets/Scenes, or a .scene file's path) now (Awake runs); Start runs on the next frame.
+        // Builds the scene now (Awake runs); Start runs on the next frame. name is a scene of Assets/Scenes,
+        // or the path of a .scene file.
         public static void LoadScene(string name)
         {
             string seed = System.Environment.GetEnvironmentVariable("GAME_SEED");

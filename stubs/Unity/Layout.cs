@@ -144,13 +144,14 @@ namespace UnityEngine
         // A type of the stand-ins or the game, by name or full name, that is one of baseType's.
         Type FindType(string name, Type baseType)
         {
-            if (types.TryGetValue(baseType.Name + ":" + name, out Type t)) return t;
+            string key = baseType.Name + ":" + name;
+            if (types.TryGetValue(key, out Type t)) return t;
             try { Assembly.Load("Game"); } catch (Exception) { }
             t = System.AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
                 .FirstOrDefault(x => (x.Name == name || x.FullName == name) && baseType.IsAssignableFrom(x));
-            return types[baseType.Name + ":" + name] = t ?? (Type)Fail("unknown " + baseType.Name + " type " + name);
+            return types[key] = t ?? (Type)Fail("unknown " + baseType.Name + " type " + name);
         }
 
         GameObject Find(string path)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Anima2D;
 using UnityEngine;
 using UnityEngine.UI;
@@ -142,19 +141,9 @@ public class EffectsTests : GameTest
     [Fact]
     public void IkExampleLimbAndCcdReachTargetsAndControlFollowsBone()
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            IkExample.Main(new string[0]);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("ArmIk: target (-1.00, 1.00), tip (-1.00, 1.00)", output.ToString());
-        Assert.Contains("TailIk: target (4.00, 2.00), tip (4.00, 2.00)", output.ToString());
+        string output = printed(() => IkExample.Main(new string[0]));
+        Assert.Contains("ArmIk: target (-1.00, 1.00), tip (-1.00, 1.00)", output);
+        Assert.Contains("TailIk: target (4.00, 2.00), tip (4.00, 2.00)", output);
         // Rig.scene stays loaded: its flipped limb bends the elbow the other way.
         Bone2D forearm = GameObject.Find("Arm/Forearm").GetComponent<Bone2D>(), tip = GameObject.Find("Tail/Tail1/Tail2").GetComponent<Bone2D>();
         Transform armTarget = GameObject.Find("ArmTarget").transform, tailTarget = GameObject.Find("TailTarget").transform;

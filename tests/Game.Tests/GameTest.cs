@@ -70,6 +70,23 @@ public abstract class GameTest : IDisposable
         Host.Run(1f);
     }
 
+    /// <summary>What a program of the project's prints to the console while it runs.</summary>
+    protected static string printed(Action run)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
     /// <summary>Fails the test with the first exception a script threw.</summary>
     protected void noErrors()
     {

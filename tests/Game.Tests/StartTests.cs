@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -17,18 +16,7 @@ public class StartTests : GameTest
             "click Canvas/Menu2/NextButton", "wait 1.5",
             "click Canvas/Menu3/StartButton", "wait 3",
             "show", "click Nowhere/Button" });
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            Program.Main(new[] { commands });
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        string screen = output.ToString();
+        string screen = printed(() => Program.Main(new[] { commands }));
         Assert.Contains("|@Player_Blue", screen);
         Assert.Contains("Canvas/LevelTitle/Inner/Text: Grasslands", screen);
         Assert.Contains("cannot click Nowhere/Button", screen);

@@ -47,6 +47,15 @@ public class TitleJobsTests : GameTest
         return w.ToString();
     }
 
+    /// <summary>A new game from the slot, with the first class and look, to the buff menu.</summary>
+    static void toBuffs(string slot)
+    {
+        click(slot);
+        click(Details + "/Image/NextButton", 1.5f);
+        click("Canvas/Menu1/PlayButton", 1.5f);
+        click("Canvas/Menu2/NextButton", 1.5f);
+    }
+
     /// <summary>Escape, the phone's back button, steps back through the title's menus.</summary>
     static void escape(int menus)
     {
@@ -180,10 +189,7 @@ public class TitleJobsTests : GameTest
     {
         Environment.SetEnvironmentVariable("GAME_ADS_FAIL", "1");
         begin();
-        click(Slots + "/SaveFile");
-        click(Details + "/Image/NextButton", 1.5f);
-        click("Canvas/Menu1/PlayButton", 1.5f);
-        click("Canvas/Menu2/NextButton", 1.5f);
+        toBuffs(Slots + "/SaveFile");
         const string unlock = "Canvas/Menu3/UnlockBuffGroup/UnlockButton";
         Assert.Equal("Unlock superior buffs", text(unlock + "/Text"));
         Assert.True(click(unlock, 3.5f));
@@ -308,10 +314,7 @@ public class TitleJobsTests : GameTest
         begin();
         Assert.Equal(new[] { "Continue with Templar", "New Game" }, slots());
         // A buff picked for a new game stays with it, not with the run continued instead.
-        click(Slots + "/SaveFile[1]");
-        click(Details + "/Image/NextButton", 1.5f);
-        click("Canvas/Menu1/PlayButton", 1.5f);
-        click("Canvas/Menu2/NextButton", 1.5f);
+        toBuffs(Slots + "/SaveFile[1]");
         Assert.True(click("Canvas/Menu3/BuffGroup1/Buff0"));
         escape(3);
         click(Slots + "/SaveFile");
