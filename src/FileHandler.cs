@@ -1,11 +1,10 @@
-using System;
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 
 /// <summary>
 /// Every save slot, kept in one XML file in Application.persistentDataPath. The list is read
-/// again whenever that folder or the file changes.
+/// once for each folder.
 /// </summary>
 public class FileHandler
 {
@@ -15,7 +14,6 @@ public class FileHandler
 
     private PlayerSaveData.SaveList held;
     private string heldPath;
-    private DateTime heldStamp;
 
     private string filePath()
     {
@@ -25,24 +23,15 @@ public class FileHandler
     private PlayerSaveData.SaveList saves()
     {
         string path = filePath();
-        DateTime stamp = File.Exists(path) ? File.GetLastWriteTimeUtc(path) : DateTime.MinValue;
-        if (path != heldPath || stamp != heldStamp)
+        if (path != heldPath)
         {
             heldPath = path;
-            heldStamp = stamp;
             held = null;
-            if (stamp != DateTime.MinValue)
+            if (File.Exists(path))
             {
-                try
+                using (FileStream s = File.OpenRead(path))
                 {
-                    using (FileStream s = File.OpenRead(path))
-                    {
-                        held = (PlayerSaveData.SaveList)serializer.Deserialize(s);
-                    }
-                }
-                catch (InvalidOperationException e)
-                {
-                    Debug.Log("Could not read the saves: " + e.Message);
+                    held = (PlayerSaveData.SaveList)serializer.Deserialize(s);
                 }
             }
         }
@@ -51,12 +40,10 @@ public class FileHandler
 
     private void write()
     {
-        Directory.CreateDirectory(Application.persistentDataPath);
         using (FileStream s = File.Create(heldPath))
         {
             serializer.Serialize(s, held);
         }
-        heldStamp = File.GetLastWriteTimeUtc(heldPath);
     }
 
     /// <summary>

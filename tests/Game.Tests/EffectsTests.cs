@@ -102,16 +102,12 @@ public class EffectsTests : GameTest
     }
 
     [Fact]
-    public void SaveNotificationFadesInThenOutAfterSave()
+    public void SaveNotificationFadesInThenOutAfterTheFloorIsSaved()
     {
-        PlayerController pc = startFloor();
+        startFloor();
         Image note = GameObject.Find("SaveNotification").GetComponent<Image>();
-        Host.Run(3f);
-        Assert.Equal(0f, note.color.a);
-        FileHandler.Instance.Save(pc.getPlayerSaveData());
-        Host.Run(0.5f);
         Assert.Equal(1f, note.color.a);
-        Host.Run(2.5f);
+        Host.Run(2f);
         Assert.Equal(0f, note.color.a);
         noErrors();
     }

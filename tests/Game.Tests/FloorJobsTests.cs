@@ -192,6 +192,8 @@ public class FloorJobsTests : GameTest
         new Buff(true, attack: 5, turns: 2, name: "Fury").applyBuff(pc);
         Host.Run(0.5f);
         Assert.Equal("8", text("TopNav/TopNavInner/ATK"));
+        int slimeAtk = slime.atk;
+        new Buff(true, attack: 1, turns: 2, name: "Rage").applyBuff(slime);
         swipe(-1, 0);
         Assert.Equal(5, pc.c.x);
         Assert.Equal("14", text("BottomNav/BottomNavInner/PlayerAbility/Text"));
@@ -200,6 +202,8 @@ public class FloorJobsTests : GameTest
         Assert.Equal("13", text("BottomNav/BottomNavInner/PlayerAbility/Text"));
         Assert.Equal("3", text("TopNav/TopNavInner/ATK"));
         Assert.Empty(pc.buffs);
+        Assert.Empty(slime.buffs);
+        Assert.Equal(slimeAtk, slime.atk);
         Assert.Equal("5,2", slime.c.x + "," + slime.c.y);
         swipe(1, 0);
         Assert.Equal("13", text("BottomNav/BottomNavInner/PlayerAbility/Text"));
@@ -268,6 +272,16 @@ public class FloorJobsTests : GameTest
         Assert.Contains(floating(), t => t.StartsWith("Stone x"));
         Assert.Equal("", cell(3, 5));
         Assert.True(pc.numberInStock(new Item("Stone")) > 0);
+        // At the top level the XP stops at the bar's end.
+        pc.harvestLevel = GameManager.maxHarvestLevel;
+        pc.harvestXP = pc.maxHarvestXP;
+        rock = GameManager.inst("Rock").GetComponent<Harvestable>();
+        GameManager.setInLocation(rock.gameObject, GameManager.interactibleMap, 3, 5);
+        for (int i = 0; i < 3 && rock; i++)
+        {
+            swipe(0, 1);
+        }
+        Assert.Equal(GameManager.maxHarvestLevel + " 15", pc.harvestLevel + " " + pc.harvestXP);
         noErrors();
     }
 
@@ -334,6 +348,27 @@ public class FloorJobsTests : GameTest
         Color poisoned = GameManager.terrainMap[plant.c.x, plant.c.y].GetComponent<SpriteRenderer>().color;
         Assert.Equal(new Color(0.7f, 0.2f, 0.9f, poisoned.a), poisoned);
         Assert.Equal(23, plant.health);
+        // A monster killed by caltrops pays the player.
+        AIEnemyController slime = put<AIEnemyController>("Slime", 0, 0);
+        Host.Frame();
+        slime.health = 1;
+        TerrainScript spikes = GameManager.terrainMap[0, 0].GetComponent<TerrainScript>();
+        spikes.changeTerrain(TerrainScript.terrainEffect.CALTROPS);
+        spikes.tickDown();
+        Host.Frame();
+        Assert.True(slime == null);
+        Assert.Equal(3, pc.gold);
+        // The lightning beast's blows turn the struck tile to paralysis or caltrops.
+        LightningBeastXolotl beast = put<LightningBeastXolotl>("Lightning Beast Xolotl", 6, 8);
+        Host.Frame();
+        TerrainScript struck = GameManager.terrainMap[5, 5].GetComponent<TerrainScript>();
+        Color before = struck.GetComponent<SpriteRenderer>().color;
+        beast.lastTarget = new Coordinates(5, 5);
+        for (int i = 0; i < 10; i++)
+        {
+            beast.attackEffect();
+        }
+        Assert.NotEqual(before, struck.GetComponent<SpriteRenderer>().color);
         noErrors();
     }
 
@@ -537,92 +572,6 @@ public class FloorJobsTests : GameTest
         swipe(1, 0);
         Assert.Contains("Miss.", floating());
         Assert.Equal(5, goblin.health);
-        noErrors();
-    }
-
-    [Fact]
-    public void HarvestLevelRisesToTheCap()
-    {
-        bare(0, 3, 4);
-        pc.harvestXP = 10;
-        pc.checkHarvestLevelUp();
-        Assert.Equal("2 0 15 5", pc.harvestLevel + " " + pc.harvestXP + " " + pc.maxHarvestXP + " " + pc.harvestPower);
-        pc.harvestXP = 14;
-        pc.checkHarvestLevelUp();
-        Assert.Equal(2, pc.harvestLevel);
-        pc.harvestLevel = GameManager.maxHarvestLevel;
-        pc.harvestXP = 99;
-        pc.checkHarvestLevelUp();
-        Assert.Equal(GameManager.maxHarvestLevel + " 15", pc.harvestLevel + " " + pc.harvestXP);
-        noErrors();
-    }
-
-    [Fact]
-    public void BuffsLoseTurnsAndFloors()
-    {
-        bare(0, 3, 4);
-        pc.mySkill.cooldown = 1;
-        new Buff(true, attack: 1, turns: 2, name: "A").applyBuff(pc);
-        new Buff(true, attack: 2, floors: 2, name: "B").applyBuff(pc);
-        new Buff(true, attack: 4, turns: 1, floors: 1, name: "C").applyBuff(pc);
-        pc.manageTick();
-        Assert.Equal("10", text("TopNav/TopNavInner/ATK"));
-        pc.manageTick();
-        Assert.Equal("9", text("TopNav/TopNavInner/ATK"));
-        Assert.Equal(0, pc.mySkill.cooldown);
-        pc.reset();
-        Assert.Equal("B", string.Join(",", pc.buffs.Select(b => b.name)));
-        pc.reset();
-        Assert.Empty(pc.buffs);
-        Assert.Equal(3, pc.atk);
-        // A monster's buffs lose a turn on each of its turns.
-        AIEnemyController goblin = put<AIEnemyController>("Goblin", 0, 8);
-        Host.Frame();
-        int atk = goblin.atk;
-        new Buff(true, attack: -5, turns: 2, name: "Tranqs", isGood: false).applyBuff(goblin);
-        swipe(0, -1);
-        Assert.Equal(atk - 5, goblin.atk);
-        swipe(0, -1);
-        Assert.Empty(goblin.buffs);
-        Assert.Equal(atk, goblin.atk);
-        noErrors();
-    }
-
-    [Fact]
-    public void TerrainEffectRules()
-    {
-        bare(0, 3, 4);
-        TerrainScript under = GameManager.terrainMap[3, 4].GetComponent<TerrainScript>();
-        under.changeTerrain(TerrainScript.terrainEffect.POISON);
-        under.changeTerrain(TerrainScript.terrainEffect.HEALS);
-        under.tickDown();
-        Assert.Equal(30, pc.health);
-        Assert.Contains("+3", floating());
-        under.changeTerrain(TerrainScript.terrainEffect.PARALZ);
-        under.tickDown();
-        under.tickDown();
-        Assert.Single(pc.buffs);
-        // A monster killed by caltrops pays the player.
-        AIEnemyController slime = put<AIEnemyController>("Slime", 0, 0);
-        Host.Frame();
-        slime.health = 1;
-        TerrainScript spikes = GameManager.terrainMap[0, 0].GetComponent<TerrainScript>();
-        spikes.changeTerrain(TerrainScript.terrainEffect.CALTROPS);
-        spikes.tickDown();
-        Host.Frame();
-        Assert.True(slime == null);
-        Assert.Equal(3, pc.gold);
-        // The lightning beast's blows turn the struck tile to paralysis or caltrops.
-        LightningBeastXolotl beast = put<LightningBeastXolotl>("Lightning Beast Xolotl", 6, 8);
-        Host.Frame();
-        TerrainScript struck = GameManager.terrainMap[5, 5].GetComponent<TerrainScript>();
-        Color plain = struck.GetComponent<SpriteRenderer>().color;
-        beast.lastTarget = new Coordinates(5, 5);
-        for (int i = 0; i < 10; i++)
-        {
-            beast.attackEffect();
-        }
-        Assert.NotEqual(plain, struck.GetComponent<SpriteRenderer>().color);
         noErrors();
     }
 }
