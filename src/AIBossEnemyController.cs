@@ -124,6 +124,17 @@ public class AIBossEnemyController : AIEnemyController
         }
     }
 
+    /// <summary>
+    /// Hit from an ally: the kill ends the area as the player's does.
+    /// </summary>
+    public void takeDamage(int damage, AIEnemyController ai)
+    {
+        health -= damage;
+        GameObject damageText = GameManager.inst("FloatingText");
+        damageText.GetComponent<FloatingText>().floatUp(transform.position, "-" + damage, Color.red, 30, .03f, 1.5f);
+        checkDeath(ai);
+    }
+
     public void takeDamage(int damage, PlayerController pc)
     {
         bool crit = pc.acc > 0 && (pc.acc * 0.05f) > UnityEngine.Random.value;

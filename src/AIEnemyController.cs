@@ -30,7 +30,11 @@ public class AIEnemyController : AIPlayerController
             GameManager.removeInLocation(GameManager.entityMap, c.x, c.y);
             if (drops.Length > 0)
             {
-                GameManager.setInLocation(GameManager.inst(drops[UnityEngine.Random.Range(0, drops.Length)]), GameManager.interactibleMap, c.x, c.y);
+                string drop = drops[UnityEngine.Random.Range(0, drops.Length)];
+                if (drop.Length > 0)
+                {
+                    GameManager.setInLocation(GameManager.inst(drop), GameManager.interactibleMap, c.x, c.y);
+                }
             }
         }
     }

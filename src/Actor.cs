@@ -280,7 +280,7 @@ public abstract class Actor : ObjectEntity
         float length = Mathf.Abs(dirVector.x) + Mathf.Abs(dirVector.y);
         dirVector.x = dirVector.x / length; dirVector.y = dirVector.y / length;
         Coordinates direction = new Coordinates(Convert.ToInt32(Math.Round(dirVector.x, MidpointRounding.AwayFromZero)), Convert.ToInt32(Math.Round(dirVector.y, MidpointRounding.AwayFromZero)));
-        return moveCoordinatesByDestination<AIEnemyController>((direction).multiplyBy(-1));
+        return moveCoordinatesByDestination<AIEnemyController>(c.add(direction.multiplyBy(-1)));
     }
 
 

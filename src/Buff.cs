@@ -72,8 +72,6 @@ public class Buff {
 			}
 			else {
 				
-				owner.harvestPower = Mathf.Max(0, owner.harvestPower + harvestPower);
-				
 				owner.atk += attack;
 				owner.def += defense;
 				owner.acc += accuracy;

@@ -35,7 +35,7 @@ public class CaptureCapsule : Consumable {
             AIEnemyController curr = entities[0].GetComponent<AIEnemyController>();
             // The capture succeeds when a roll is above this value, so lower health raises the
             // odds; at half health the chance is about 50%.
-            float chance = ((float) curr.health/curr.maxHealth) * (1f/Mathf.Min(1,(owner.harvestPower * (1f / 8f))));
+            float chance = ((float) curr.health/curr.maxHealth) * (1f/Mathf.Max(1,(owner.harvestPower * (1f / 8f))));
             if (curr is AIBossEnemyController){
                 // A boss gets only about a 0.01% chance of capture.
                 chance = .9999f;

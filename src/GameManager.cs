@@ -404,7 +404,7 @@ public class GameManager : MonoBehaviour
             newC = new Coordinates(UnityEngine.Random.Range(x, x + width), UnityEngine.Random.Range(y, y + height));
             iter--;
         } while (!isOpenSpot(newC) && iter > 0);
-        if (iter <= 0)
+        if (!isOpenSpot(newC))
         {
             return null;
         }
@@ -466,9 +466,9 @@ public class GameManager : MonoBehaviour
         go.transform.position = new Vector2(x * GameManager.size, y * GameManager.size);
         go.GetComponent<Entity>().c = new Coordinates(x, y);
         map[x, y] = go;
-        for (int i = x; i < go.GetComponent<Entity>().width; i++)
+        for (int i = 0; i < go.GetComponent<Entity>().width; i++)
         {
-            for (int j = x; j < go.GetComponent<Entity>().height; j++)
+            for (int j = 0; j < go.GetComponent<Entity>().height; j++)
             {
                 map[x + i, y + j] = go;
             }

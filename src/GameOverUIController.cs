@@ -100,10 +100,10 @@ public class GameOverUIController : MonoBehaviour
             timer -= Time.deltaTime;
             gameOverMenu.transform.Find("GameOverMenuInner").Find("ContinueTimer").GetComponent<Text>().text = Mathf.Max(0f, timer).ToString("##");
         }
-        // Not limited to the visible menu, so reset and the ad request run on every frame once the
-        // timer reaches zero.
+        // Runs once: the controller stops updating while the interstitial leads to the title.
         if (timer <= 0f)
         {
+            enabled = false;
             GameManager.reset();
             GoogleAPIController.nextScene = "TitleScene";
             GetComponent<GoogleAPIController>().requestInterstitial();

@@ -85,7 +85,7 @@ public class LevelGenerator : MonoBehaviour {
                 new KeyValuePair<string, float>( "Berry Vines", 0.05f),
                 new KeyValuePair<string, float>( "Meteor", 0.1f),
                 new KeyValuePair<string, float>( "Atlantis Rock", 0.1f),
-                new KeyValuePair<string, float>( "Berry Box", 0.75f),
+                new KeyValuePair<string, float>( "Berry Box", 0.075f),
                 new KeyValuePair<string, float>( "Crystal Rock", 0.1f),
                 new KeyValuePair<string, float>( "Gold Rock", 0.05f),
             }
@@ -230,6 +230,7 @@ public class LevelGenerator : MonoBehaviour {
                 GameObject alt = GameManager.inst(backout + UnityEngine.Random.Range(1, 3));
                 Coordinates coor = new Coordinates(i, j);
                 if (Coordinates.existsInArray(variationUsed, coor)) {
+                    Destroy(alt);
                     alt = GameManager.inst(backout + "3");
                 } else if (!alt.name.Contains("Exit") && GameManager.isOpenSpot(i,j)) {
                     // About 30% of open tiles that are not pattern tiles get a harvestable, chosen
@@ -274,6 +275,7 @@ public class LevelGenerator : MonoBehaviour {
                 // the player's tile nor blocking. Each edge has a 25% chance, and the rotation and
                 // exitDirection are set to match that edge.
                 while (true) {
+                    coor = new Coordinates(-1, -1);
                     float ran = UnityEngine.Random.value;
                     if (ran > 0.75f) {
                         coor.x = 0;
@@ -293,8 +295,8 @@ public class LevelGenerator : MonoBehaviour {
                         exit.GetComponent<ExitTerrain>().exitDirection = new Coordinates(0, -1);
                     }
 
-                    // Whichever axis the edge fixed, the other axis is rolled. Because coor
-                    // carries over between attempts, a later roll can keep a value set earlier.
+                    // Whichever axis the edge fixed, the other axis is rolled; coor starts afresh on
+                    // each attempt, so no value from an earlier edge is kept.
                     if (coor.x == 0 || coor.x == GameManager.width - 1) {
                         coor.y = UnityEngine.Random.Range(0, GameManager.height);
                     } else if (coor.y == 0 || coor.y == GameManager.height - 1) {

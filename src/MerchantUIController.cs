@@ -90,6 +90,9 @@ public class MerchantUIController : MonoBehaviour {
                 currentSeller.GetComponent<AISellerPlayerController>().todayOffering.RemoveAt(selectedItem);
                 GameObject.Find("Canvas").GetComponent<TopNavUIController>().updateTopNav();
                 setMerchantMenu();
+                // The bought slot now holds the next offer, which must be chosen before it is sold.
+                selectedItem = -1;
+                findInner(merchantMenu, "MerchantMenuInner", "ItemDescription").GetComponent<Text>().text = string.Empty;
                 findInner(merchantMenu, "MerchantMenuInner", "Title").GetComponent<Text>().text = justPaidPhrases[UnityEngine.Random.Range(0, justPaidPhrases.Length)];
             } else {
                 MusicSingleton.playSoundOnce("decline");

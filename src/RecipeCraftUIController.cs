@@ -125,7 +125,7 @@ public class RecipeCraftUIController : MonoBehaviour
     /// <summary>
     /// Crafts one item per call and recurses until ingredients run out or the inventory is full;
     /// each pass removes ingredients, so the check eventually fails. The lists and bottom nav are
-    /// only refreshed on the branch where the recipe stops being craftable.
+    /// refreshed when the recipe stops being craftable or the inventory fills.
     /// </summary>
     public void craftAllRecurse()
     {
@@ -154,6 +154,8 @@ public class RecipeCraftUIController : MonoBehaviour
                 else
                 {
                     GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().showStatus("Inventory is full...", Color.red);
+                    GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().updateAllRecipes();
+                    GameObject.Find("Canvas").GetComponent<BottomNavUIController>().updateBottomNav();
                 }
             }
         }

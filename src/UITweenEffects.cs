@@ -41,8 +41,8 @@ public class UITweenEffects : MonoBehaviour
 		RectTransform rt = gameObject.GetComponent<Graphic>().rectTransform;
 		// Each half takes 2s and swings distance above and below the start Y; nothing tracks these
 		// tweens, so they cannot be stopped here.
-		LeanTween.moveY(rt, startPosition.y + distance, 2f).setEaseInCubic().setOnComplete(delegate(){
-			LeanTween.moveY(rt, startPosition.y - distance, 2f).setEaseOutCubic().setOnComplete(() => {
+		LeanTween.moveLocalY(rt.gameObject, startPosition.y + distance, 2f).setEaseInCubic().setOnComplete(delegate(){
+			LeanTween.moveLocalY(rt.gameObject, startPosition.y - distance, 2f).setEaseOutCubic().setOnComplete(() => {
 				beginMoveUpDown(distance);
 			});
 		});

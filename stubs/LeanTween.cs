@@ -133,8 +133,6 @@ public class LeanTween : MonoBehaviour
         return Add(go, t, time, () => t.position, v => t.position = v, f => new Vector3(f.x, to, f.z));
     }
 
-    public static LTDescr moveY(RectTransform rt, float to, float time) => moveLocalY(rt.gameObject, to, time);
-
     public static LTDescr moveLocalY(GameObject go, float to, float time)
     {
         Transform t = go.transform;

@@ -146,6 +146,8 @@ public class FloorJobsTests : GameTest
             Coordinates exit = exitAt();
             Assert.True(exit.x == 0 || exit.y == 0 || exit.x == 6 || exit.y == 8);
             Assert.Equal(backout + "Exit", GameManager.terrainMap[exit.x, exit.y].name);
+            // No tile lies about that is not on the board.
+            Assert.All(Host.Roots().Where(o => o.GetComponent<TerrainScript>() && o.name != backout + "3"), o => Assert.Contains(o, GameManager.terrainMap.Cast<GameObject>()));
             // The exit is reachable: walking over open tiles and harvestables (which can be cut down).
             HashSet<string> seen = new HashSet<string>();
             Queue<Coordinates> open = new Queue<Coordinates>();
@@ -179,6 +181,13 @@ public class FloorJobsTests : GameTest
         }
         Assert.True(boss, "boss");
         Assert.True(visitor, "visitor");
+        // Seed 102 turns down the first place rolled for the exit: the one taken faces off the board.
+        GameManager.floors = 20;
+        GameManager.currentLevel = GameManager.topLevel = 0;
+        System.Environment.SetEnvironmentVariable("GAME_SEED", "102");
+        pc = startFloor();
+        Coordinates at = exitAt();
+        Assert.False(GameManager.isOOB(at.add(GameManager.terrainMap[at.x, at.y].GetComponent<ExitTerrain>().exitDirection)));
         noErrors();
     }
 
@@ -250,6 +259,20 @@ public class FloorJobsTests : GameTest
         swipe(1, 0);
         swipe(-1, 0);
         Assert.True(foe.health < 8 && ally.health < 6);
+        // An ally's killing blow: an empty drop entry leaves nothing; on the boss it ends the area.
+        foe.health = 1;
+        foe.drops = new[] { "" };
+        foe.actedUpon(ally);
+        Host.Frame();
+        Assert.True(foe == null);
+        Assert.Equal("", cell(0, 3));
+        AIBossEnemyController boss = put<AIBossEnemyController>("Many Eyed Giant", 6, 8);
+        boss.health = 1;
+        boss.actedUpon(ally);
+        Host.Frame();
+        Assert.True(boss == null);
+        Assert.Single(pc.relics);
+        Assert.Equal("1 1 -2", GameManager.currentLevel + " " + GameManager.topLevel + " " + GameManager.floors);
         noErrors();
     }
 

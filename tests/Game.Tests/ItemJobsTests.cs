@@ -395,20 +395,23 @@ public class ItemJobsTests : GameTest
     public void CaptureCapsuleTakesAWeakMonsterAndReleasesItAsAnAlly()
     {
         bare();
-        give("Capture Capsule", 2);
+        give("Capture Capsule", 3);
         give("Charmer");
         use("Capture Capsule");
         Assert.Contains("Did not work! Need Exactly one monster nearby.", floats());
-        Assert.Equal(2, count("Capture Capsule"));
+        Assert.Equal(3, count("Capture Capsule"));
+        // At half health a monster can be taken without a boost of harvest power.
+        put("Slime", 3, 4).health = 3;
+        use("Capture Capsule");
+        Assert.Equal(1, count("Captured Slime"));
         use("Charmer");
-        Actor slime = put("Slime", 3, 4);
-        slime.health = 1;
+        put("Slime", 3, 4).health = 1;
         use("Capture Capsule");
         Assert.Equal(1, count("Capture Capsule"));
-        Assert.Equal(1, count("Captured Slime"));
+        Assert.Equal(2, count("Captured Slime"));
         Assert.Null(GameManager.entityMap[3, 4]);
         use("Captured Slime");
-        Assert.Equal(0, count("Captured Slime"));
+        Assert.Equal(1, count("Captured Slime"));
         AIEnemyController ally = pc.getAdjacentCoords(1).Select(c => GameManager.entityMap[c.x, c.y]).First(o => o != null).GetComponent<AIEnemyController>();
         Assert.Equal("Slime", ally.name);
         Assert.False(ally.isFoe);
@@ -489,6 +492,11 @@ public class ItemJobsTests : GameTest
         Assert.Equal(60 - bought.cost, pc.gold);
         Assert.Equal(1, count(bought.itemName));
         Assert.Equal(3, offers.Count);
+        // Buy again without choosing: the offer that moved into the slot is not sold.
+        pc.gold = 1000;
+        click(Shop + "BuyButton");
+        Assert.Equal(3, offers.Count);
+        Assert.Equal("", text(Shop + "ItemDescription"));
         Assert.Equal("", text(Shop + "ItemsRow/Offer3/Cost"));
         pc.gold = 0;
         click(Shop + "ItemsRow/Offer0");
