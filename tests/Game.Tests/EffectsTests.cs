@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 24 (screen effects) and 25 (Anima2D IK).</summary>
+/// <summary>Screen effects and the Anima2D IK.</summary>
 public class EffectsTests : GameTest
 {
     public class Done : MonoBehaviour

@@ -5,10 +5,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 10-17: the main menu's tabs, the quick bar and abilities, the consumables, the weapon
+/// The main menu's tabs, the quick bar and abilities, the consumables, the weapon
 /// abilities and the visitors, played through their buttons on a floor cleared to the player.
 /// </summary>
-public class ItemJobsTests : GameTest
+public class ItemTests : GameTest
 {
     const string Menu = "Canvas/MainMenu/MainMenuInner/";
     const string Sel = Menu + "InventoryTab/Selected/SelectedInner/";

@@ -8,10 +8,10 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs of the title screen (JOBS.md 1-4, 21-23) played through the scenes' own buttons, and the
-/// save, settings and ad rules they rest on.
+/// The title screen, save slots, settings, continuing, sounds and the other scenes, played through
+/// the scenes' own buttons, and the save, settings and ad rules they rest on.
 /// </summary>
-public class TitleJobsTests : GameTest
+public class TitleTests : GameTest
 {
     const string Slots = "Canvas/Menu0/SaveMenuInner", Details = "Canvas/Menu0/SaveDetailsInner";
 

@@ -5,10 +5,11 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs on the floor (JOBS.md rows 5-9, 18-20) played through swipes and taps on GameplayScene,
-/// then the rules they rest on: damage, death, armor wear, harvest levels, buffs, terrain, ads.
+/// Generation, moving, fighting, harvesting, picking up, floors and areas, terrain and game over,
+/// played through swipes and taps on GameplayScene, then the rules they rest on: damage, death,
+/// armor wear, harvest levels, buffs, terrain, ads.
 /// </summary>
-public class FloorJobsTests : GameTest
+public class FloorTests : GameTest
 {
     PlayerController pc;
 
