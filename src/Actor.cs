@@ -285,13 +285,12 @@ public abstract class Actor : ObjectEntity
 
 
     /// <summary>
-    /// The isOOB check must return true for cells inside the map. An open cell gives a full step;
-    /// otherwise an actor that can interact bumps halfway and returns, then acts on whatever is in
-    /// the cell.
+    /// Cells outside the map are ignored. An open cell gives a full step; otherwise an actor that can
+    /// interact bumps halfway and returns, then acts on whatever is in the cell.
     /// </summary>
     public void moveGlobal(Coordinates direction, Coordinates newCoord, UnityEngine.Events.UnityAction afterMove)
     {
-        if (!_moving && GameManager.isOOB(newCoord))
+        if (!_moving && GameManager.isInBounds(newCoord))
         {
             GameObject hitObject = GameManager.ObjectEntityInSpot(newCoord);
             if (GameManager.isOpenSpot(newCoord))

@@ -62,8 +62,8 @@ public abstract class Entity : MonoBehaviour
 
 
     /// <summary>
-    /// Every cell within radius by c.distance, excluding the entity's own cell, kept only where
-    /// GameManager.isOOB returns true.
+    /// Every cell within radius by c.distance, excluding the entity's own cell, kept only inside the
+    /// grid.
     /// </summary>
     public List<Coordinates> getRadiusCoords(int radius = 1)
     {
@@ -72,7 +72,7 @@ public abstract class Entity : MonoBehaviour
             for (int k = -(radius) + c.y; k <= radius + c.y; k++) {
                 Coordinates newCoord = new Coordinates(i, k);
                 if (i != c.x || k != c.y) { //not same point as Actor
-                    if (c.distance(newCoord) <= radius && GameManager.isOOB(newCoord)) {
+                    if (c.distance(newCoord) <= radius && GameManager.isInBounds(newCoord)) {
                         list.Add(newCoord);
                     }
                 }
@@ -90,7 +90,7 @@ public abstract class Entity : MonoBehaviour
             if (k > 0) {
                 foreach (Coordinates dirC in directions) {
                     Coordinates newC = c.add(dirC.multiplyBy(k));
-                    if (GameManager.isOOB(newC)) {
+                    if (GameManager.isInBounds(newC)) {
                         list.Add(newC);
                     }
                 }

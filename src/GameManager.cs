@@ -440,9 +440,9 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, this returns true when c is inside the grid.
+    /// True when c is inside the grid.
     /// </summary>
-    public static bool isOOB(Coordinates c)
+    public static bool isInBounds(Coordinates c)
     {
         return (!(c.x < 0 || c.x >= width || c.y < 0 || c.y >= height));
     }
@@ -453,7 +453,7 @@ public class GameManager : MonoBehaviour
     public static bool isOpenSpot (Coordinates c)
     {
         
-        return isOOB(c) && interactibleMap[c.x, c.y] == null && entityMap[c.x, c.y] == null && (terrainMap[c.x, c.y] == null || !terrainMap[c.x, c.y].GetComponent<TerrainScript>().blocking);
+        return isInBounds(c) && interactibleMap[c.x, c.y] == null && entityMap[c.x, c.y] == null && (terrainMap[c.x, c.y] == null || !terrainMap[c.x, c.y].GetComponent<TerrainScript>().blocking);
         
     }
     public static bool isOpenSpot (int x, int y)

@@ -332,7 +332,7 @@ public class PlayerController : Actor
         relics = psd.relics.Select(r => r.toRelic()).ToList();
         health = psd.health;
         setStats();
-        Coordinates at = GameManager.isOOB(new Coordinates(psd.x, psd.y)) ? new Coordinates(psd.x, psd.y) : GameManager.getOpenSpot();
+        Coordinates at = GameManager.isInBounds(new Coordinates(psd.x, psd.y)) ? new Coordinates(psd.x, psd.y) : GameManager.getOpenSpot();
         GameManager.setInLocation(gameObject, GameManager.entityMap, at.x, at.y);
     }
 }

@@ -156,7 +156,7 @@ public class FloorTests : GameTest
             while (open.Count > 0)
             {
                 Coordinates c = open.Dequeue();
-                if (!GameManager.isOOB(c) || GameManager.terrainMap[c.x, c.y].GetComponent<TerrainScript>().blocking || !seen.Add(c.x + "," + c.y))
+                if (!GameManager.isInBounds(c) || GameManager.terrainMap[c.x, c.y].GetComponent<TerrainScript>().blocking || !seen.Add(c.x + "," + c.y))
                 {
                     continue;
                 }
@@ -188,7 +188,7 @@ public class FloorTests : GameTest
         System.Environment.SetEnvironmentVariable("GAME_SEED", "102");
         pc = startFloor();
         Coordinates at = exitAt();
-        Assert.False(GameManager.isOOB(at.add(GameManager.terrainMap[at.x, at.y].GetComponent<ExitTerrain>().exitDirection)));
+        Assert.False(GameManager.isInBounds(at.add(GameManager.terrainMap[at.x, at.y].GetComponent<ExitTerrain>().exitDirection)));
         noErrors();
     }
 
