@@ -48,7 +48,7 @@ public class AISellerPlayerController : AIPlayerController
         {
             // The upper bound is itself random, between half and all of the list, so later entries
             // are picked less often. With 8 names and a bound of 6.3, index is 0 to 6.
-            int index = (int)Random.Range(0f, Random.Range(offering.Length / 2f, (float)offering.Length));
+            int index = (int)Random.Range(0f, Random.Range(offering.Length / 2f, offering.Length));
             Item item = CraftManager.getItemByName(offering[index]);
             if (item != null)
             {

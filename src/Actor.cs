@@ -397,8 +397,6 @@ public abstract class Actor : ObjectEntity
     public UnityAction attackEffect = () => { };
     public void moveLocal(Vector2 direction, UnityEngine.Events.UnityAction afterMove)
     {
-        int x = (int)direction.x;
-        int y = (int)direction.y;
         moveGlobal(new Coordinates(direction), c.add(direction), afterMove);
     }
     public abstract void checkDeath(Actor attacker);

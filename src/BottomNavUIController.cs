@@ -167,7 +167,7 @@ public class BottomNavUIController : MonoBehaviour
                         Armor tempArmor = new Armor((Armor)consumables[tempInt]);
                         tempArmor.amount = 1;
                         pc.equipArmor(tempArmor);
-                        pc.removeFromInventory((Armor)consumables[tempInt], 1);
+                        pc.removeFromInventory(consumables[tempInt], 1);
 
                         MusicSingleton.playSoundOnce("button");
 

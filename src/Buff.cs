@@ -62,7 +62,7 @@ public class Buff {
 				player.baseAcc += accuracy;
 				// The player keeps the same health fraction when max HP changes: 7/10 HP plus 3
 				// max HP gives (int)(13 * 0.7) = 9.
-				float ratio = (float) player.health / (float) player.baseMaxHP;
+				float ratio = (float) player.health / player.baseMaxHP;
 				player.baseMaxHP += maxhealth;
 				// The cast truncates toward zero, so this can end up one point below the exact
 				// ratio.

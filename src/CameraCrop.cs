@@ -16,7 +16,7 @@ public class CameraCrop : MonoBehaviour {
 	/// view again. Call it only once per setup.
 	/// </summary>
 	public void UpdateCrop() {
-		float screenAspect = (float)Screen.width / (float)Screen.height;
+		float screenAspect = (float)Screen.width / Screen.height;
   		// A value of 1 means the screen matches targetAspect; for 10:16 on a 9:16 screen the value
   		// is 0.9, and the size grows by about 11%.
   		float normalizedAspect = screenAspect / (targetAspect.x / targetAspect.y);

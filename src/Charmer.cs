@@ -21,7 +21,6 @@ public class Charmer : Consumable {
         harvestPowerBuff.applyBuff(this.owner);
         // applyBuff already refreshes the top bar for the player; this call repeats that refresh.
         GameObject.Find("Canvas").GetComponent<TopNavUIController>().updateTopNav();
-        StatCanvas s = owner.GetComponentInChildren<StatCanvas>();
         return true;
 
     }

@@ -4,7 +4,7 @@ public class ControllingCameraAspectScript : MonoBehaviour {
 
 	void Start () {
 		float targetaspect = 10.0f / 16.0f;
-		float windowaspect = (float)Screen.width / (float)Screen.height;
+		float windowaspect = (float)Screen.width / Screen.height;
 		// Below 1 the window is narrower than 10:16, so the view is letterboxed top and bottom; at
 		// 1 or above it is pillarboxed left and right.
 		float scaleheight = windowaspect / targetaspect;

@@ -70,6 +70,4 @@ public class DashSkill : SpecialSkill
             activated = false;
         }
     }
-
-    static UnityEngine.Events.UnityAction im;
 }

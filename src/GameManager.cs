@@ -191,7 +191,6 @@ public class GameManager : MonoBehaviour
     }
     public static String GenerateUniqueId()
     {
-        System.Random random = new System.Random();
         // The epoch is set at 08:00 UTC, and the hex seconds are then joined with two random hex
         // values.
         DateTime epochStart = new DateTime(1970, 1, 1, 8, 0, 0, System.DateTimeKind.Utc);

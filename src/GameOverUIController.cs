@@ -25,7 +25,7 @@ public class GameOverUIController : MonoBehaviour
         gameOverMenu.SetActive(true);
         // Revive cost is the larger of 50 + 50 × level and half the gold rounded up; at level 2
         // with 500 gold that is max(150, 250) = 250.
-        goldLeft = (int)Mathf.Max(50 + GameManager.currentLevel * 50, Mathf.Ceil((float)player.GetComponent<PlayerController>().gold / 2f));
+        goldLeft = (int)Mathf.Max(50 + GameManager.currentLevel * 50, Mathf.Ceil(player.GetComponent<PlayerController>().gold / 2f));
         gameOverMenu.transform.Find("GameOverMenuInner").Find("CoinsOption").GetComponentInChildren<Text>().text = string.Format("Pay {0} Gold", goldLeft);
         gameOverMenu.transform.Find("GameOverMenuInner").Find("AdOption").GetComponentInChildren<Text>().text = string.Format("View Ad ({0} left)", Mathf.Max(0, maxAdViews - GameManager.adviews).ToString());
         if (GameManager.adviews >= maxAdViews)

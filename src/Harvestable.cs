@@ -16,7 +16,7 @@ public class Harvestable : Actor {
 	/// low levels.
 	/// </summary>
 	private bool harvestSuccess(PlayerController player){
-		return ((float)player.harvestLevel / (float)GameManager.maxHarvestLevel) >= Random.value - (Random.value * .9f);
+		return ((float)player.harvestLevel / GameManager.maxHarvestLevel) >= Random.value - (Random.value * .9f);
 	}
 
 	public override void checkDeath(Actor a){

@@ -78,7 +78,6 @@ public class MerchantUIController : MonoBehaviour {
     public void BuyItemPressed() {
         if (selectedItem >= 0 && selectedItem < items.Count) {
             PlayerController player = GameManager.player.GetComponent<PlayerController>();
-            Item item = items[selectedItem];
             // A full inventory still allows the purchase when the player already holds this item.
             if (player.gold >= items[selectedItem].cost && (player.inventory.Count < player.maxInventory || player.hasInInventory(items[selectedItem]))) {
                 MusicSingleton.playSoundOnce("UI_Quirky1_PurchaseComplete");

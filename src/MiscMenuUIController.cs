@@ -8,7 +8,6 @@ public class MiscMenuUIController : MonoBehaviour {
     /// one dialog at a time.
     /// </summary>
     public static GameObject miscMenu;
-    private static UnityAction buttonAction;
     void Start() {
         miscMenu = GameObject.Find("MiscMenu");
         miscMenu.SetActive(false);

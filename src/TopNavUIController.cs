@@ -53,7 +53,7 @@ public class TopNavUIController : MonoBehaviour
         findInner(tn, "ACC").GetComponent<Text>().text = string.Format("{0}", pc.acc);
         findInner(tn, "ACC").GetComponent<Text>().color = pc.acc > pc.baseAcc ? Color.green : (pc.acc == pc.baseAcc ? Color.white : Color.red);
         // Bar width 0.005 + 0.995 * xp/max: it never collapses to zero; e.g. 50/100 gives 0.5025.
-        LeanTween.scaleX(findInner(tn, "HarvestPower"), 0.005f + 0.995f * ((float)pc.harvestXP / (float)pc.maxHarvestXP), 0.2f);
+        LeanTween.scaleX(findInner(tn, "HarvestPower"), 0.005f + 0.995f * ((float)pc.harvestXP / pc.maxHarvestXP), 0.2f);
         Image wepIMG = findInner(tn, "EquippedWeapon", "EquippedWeaponInner", "ItemImage").GetComponent<Image>();
         findInner(tn, "EquippedWeapon", "DurabilityMarker").GetComponent<Text>().text = pc.weapon == null ? string.Empty : string.Concat(pc.weapon.durability, " Durability");
         if(pc.weapon != null)

@@ -51,7 +51,7 @@ public class TweenEffects : MonoBehaviour
 	public void beginFadeInOut(float time = 1.2f){		
 		// Fades to 0, waits one duration, fades back to 0.65 and calls itself again, so the cycle
 		// never ends by itself.
-		LTDescr tween = LeanTween.alpha(gameObject, 0f, time * rate).setOnComplete(delegate() {
+		LeanTween.alpha(gameObject, 0f, time * rate).setOnComplete(delegate() {
 			StartCoroutine(TimerUtil.DelaySeconds(delegate() {
 				LeanTween.alpha(gameObject, 0.65f, time * rate).setOnComplete(() => {
 					beginFadeInOut(time);

@@ -145,7 +145,6 @@ public class UICanvasController : MonoBehaviour
 
 	public void showLevelIntro(int level){
 		GameObject title = transform.Find("LevelTitle").gameObject;
-		GameObject inner = findInner("LevelTitle", "Inner");
 		GameObject text = findInner("LevelTitle", "Inner", "Text");
 
 		// Negative levels are the in-between inn; others index levelNameProper directly.
@@ -158,7 +157,6 @@ public class UICanvasController : MonoBehaviour
 	public void showLevelComplete(){
 		bool final = GameManager.currentLevel == GameManager.topLevel;
 		GameObject title = transform.Find("LevelComplete").gameObject;
-		GameObject inner = findInner("LevelComplete", "Inner");
 		GameObject text = findInner("LevelComplete", "Inner", "Text");
 		GameObject image = findInner("LevelComplete", "Inner", "Relic");
 
@@ -180,7 +178,6 @@ public class UICanvasController : MonoBehaviour
 
 	public void showLevelIntro(string levelName){
 		GameObject title = transform.Find("LevelTitle").gameObject;
-		GameObject inner = findInner("LevelTitle", "Inner");
 		GameObject text = findInner("LevelTitle", "Inner", "Text");
 
 		text.GetComponent<Text>().text = levelName;

@@ -99,7 +99,7 @@ public class UITweenEffects : MonoBehaviour
 	}
 
 	public void beginFadeInOut(float time = 1.2f){		
-		LTDescr tween = LeanTween.alpha(gameObject.GetComponent<Graphic>().rectTransform, 0f, time * rate).setOnComplete(delegate() {
+		LeanTween.alpha(gameObject.GetComponent<Graphic>().rectTransform, 0f, time * rate).setOnComplete(delegate() {
 			StartCoroutine(TimerUtil.DelaySeconds(delegate() {
 				LeanTween.alpha(gameObject.GetComponent<Graphic>().rectTransform, 0.75f, time * rate).setOnComplete(() => {
 					// The pause is a fifth of one fade: with time 1.2 and rate 1 it is 0.24s, and
