@@ -112,12 +112,12 @@ public class Buff {
 	//Immediate action things. 
 
 	public static UnityAction harvestAll = () => {
-		GameObject[,] files = GameManager.interactibleMap;
+		GameObject[,] interactibles = GameManager.interactibleMap;
 		if (GameManager.isBattleZone){
 			bool used = false;
 			for (int i = 0; i < GameManager.width; i++){
 				for (int j = 0; j < GameManager.height; j++){
-					GameObject curr = files[i,j];
+					GameObject curr = interactibles[i,j];
 					if (curr != null && curr.GetComponent<Harvestable>() != null){
 						
 						curr.GetComponent<Harvestable>().harvest(999, GameManager.player.GetComponent<PlayerController>());
@@ -144,12 +144,10 @@ public class Buff {
 	public static UnityAction killAllMonsters = () => {
 		if (GameManager.isBattleZone){
 			
-			List<GameObject> monsters = GameManager.entityList;
-
-    		var monsters2 = monsters.Where(entity => entity.GetComponent<AIEnemyController>() != null).ToArray();
+    		var enemies = GameManager.entityList.Where(entity => entity.GetComponent<AIEnemyController>() != null).ToArray();
 
 			//if there are any AI enemies
-		    if (monsters2.Length > 0)
+		    if (enemies.Length > 0)
 		    {
 
 		    // This walks GameManager.entityList by index, so it relies on takeDamage leaving that
@@ -183,9 +181,9 @@ public class Buff {
 	};
 
 	public static UnityAction randomItem = () => {
-		string[] equips = {"Faerie Vigor", "Heal Pad", "Hot Bomb", "Teleportation Gyro", "Vivacious Salve", "Health Salad"};
-		int rand = UnityEngine.Random.Range(0, equips.Length);
-		Item i = CraftManager.getItemByName(equips[rand]);
+		string[] items = {"Faerie Vigor", "Heal Pad", "Hot Bomb", "Teleportation Gyro", "Vivacious Salve", "Health Salad"};
+		int rand = UnityEngine.Random.Range(0, items.Length);
+		Item i = CraftManager.getItemByName(items[rand]);
 		// The int overload gives 5 to 9, and 10 is never rolled.
 		i.amount = UnityEngine.Random.Range(5, 10);
 		GameManager.player.GetComponent<PlayerController>().addToInventory(i);

@@ -20,12 +20,12 @@ public class BuffUIController : MonoBehaviour{
 		}
         foreach (Buff b in GameManager.player.GetComponent<PlayerController>().buffs){
             Debug.Log(b.ToString());
-            GameObject k = GameManager.inst("BuffUIItem");
-            k.transform.SetParent(buffPanel.transform);  
+            GameObject go = GameManager.inst("BuffUIItem");
+            go.transform.SetParent(buffPanel.transform);  
             // Resets the scale, because parenting under a scaled canvas can change it.
-            k.transform.localScale = Vector3.one;
-            k.transform.Find("BuffInner").Find("Description").GetComponent<Text>().text = b.name + "\n" +b.ToString();
-            k.transform.Find("BuffInner").Find("BuffIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>(!b.isGood ? "Sprites/badbuff" : "Sprites/goodbuff");
+            go.transform.localScale = Vector3.one;
+            go.transform.Find("BuffInner").Find("Description").GetComponent<Text>().text = b.name + "\n" +b.ToString();
+            go.transform.Find("BuffInner").Find("BuffIcon").GetComponent<Image>().sprite = Resources.Load<Sprite>(!b.isGood ? "Sprites/badbuff" : "Sprites/goodbuff");
         }		
     }
      // Update is called once per frame.

@@ -15,9 +15,9 @@ public class FadingGraphic : MonoBehaviour
 
     public void setAlpha(float f)
     {
-        var objColor = transform.GetComponent<Graphic>();
+        var graphic = transform.GetComponent<Graphic>();
         // Only alpha changes; the RGB values are kept.
-        objColor.color = new Color(objColor.color.r, objColor.color.g, objColor.color.b, f);
+        graphic.color = new Color(graphic.color.r, graphic.color.g, graphic.color.b, f);
     }
 
     public void fadeIn(float time, GameObject obj, string fn, string param)

@@ -132,17 +132,17 @@ public class LevelGenerator : MonoBehaviour {
     /// fixed 2x2 tables and a three-tile exit on the bottom row.
     /// </summary>
     public void generateInnBetween() {
-        string backout = "InnBetween";
+        string tileSet = "InnBetween";
         bool alternate = false;
         for(int i = 0; i < GameManager.width; i++) {
             for(int j = 0; j < GameManager.height; j++) {
                 // Random.Range with int arguments excludes the maximum, so this only picks
                 // variants 1 and 2.
-                GameObject alt = GameManager.inst(backout + UnityEngine.Random.Range(1, 3));
-                GameManager.setInLocation(alt, GameManager.terrainMap, i, j);
+                GameObject tile = GameManager.inst(tileSet + UnityEngine.Random.Range(1, 3));
+                GameManager.setInLocation(tile, GameManager.terrainMap, i, j);
                 // The alpha flips on every tile in column-major order, which gives the floor a
                 // banded look.
-                alt.GetComponent<SpriteRenderer>().color = !alternate ? new Color(1, 1, 1, 0.65f) : new Color(1, 1, 1, 0.8f);
+                tile.GetComponent<SpriteRenderer>().color = !alternate ? new Color(1, 1, 1, 0.65f) : new Color(1, 1, 1, 0.8f);
                 alternate = !alternate;
                 // The bar skips the first and last columns so the ends of that row stay walkable.
                 if (j == GameManager.height - 2 && i != 0 && i != GameManager.width - 1) {
@@ -154,40 +154,40 @@ public class LevelGenerator : MonoBehaviour {
         {
             // Each table is made of four corner pieces, two cells wide and two tall: this one
             // covers (1..2, 2..3), and the next one covers (4..5, 4..5).
-            GameObject loc1 = GameManager.inst("TableTopLeft");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 1, 3);
+            GameObject piece = GameManager.inst("TableTopLeft");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 1, 3);
         }
         {
-            GameObject loc1 = GameManager.inst("TableTopRight");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 2, 3);
+            GameObject piece = GameManager.inst("TableTopRight");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 2, 3);
         }
         {
-            GameObject loc1 = GameManager.inst("TableBottomLeft");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 1, 2);
+            GameObject piece = GameManager.inst("TableBottomLeft");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 1, 2);
         }
         {
-            GameObject loc1 = GameManager.inst("TableBottomRight");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 2, 2);
+            GameObject piece = GameManager.inst("TableBottomRight");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 2, 2);
         }
         {
-            GameObject loc1 = GameManager.inst("TableTopLeft");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 4, 5);
+            GameObject piece = GameManager.inst("TableTopLeft");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 4, 5);
         }
         {
-            GameObject loc1 = GameManager.inst("TableTopRight");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 5, 5);
+            GameObject piece = GameManager.inst("TableTopRight");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 5, 5);
         }
         {
-            GameObject loc1 = GameManager.inst("TableBottomLeft");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 4, 4);
+            GameObject piece = GameManager.inst("TableBottomLeft");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 4, 4);
         }
         {
-            GameObject loc1 = GameManager.inst("TableBottomRight");
-            GameManager.setInLocation(loc1, GameManager.interactibleMap, 5, 4);
+            GameObject piece = GameManager.inst("TableBottomRight");
+            GameManager.setInLocation(piece, GameManager.interactibleMap, 5, 4);
         }
         // The exit covers columns 2 to 4 on row 0.
         for (int i = 2; i < 5; i++) {
-            GameObject exit = GameManager.inst(backout + "Exit");
+            GameObject exit = GameManager.inst(tileSet + "Exit");
             GameManager.setInLocation(exit, GameManager.interactibleMap, i, 0);
         }
         // Visitors are spawned only once, and the flag is cleared straight after, so coming back
@@ -216,7 +216,7 @@ public class LevelGenerator : MonoBehaviour {
         // initializer cannot refer to the other instance fields.
         variations = new Coordinates[][]{ vertical, horizontal, circle, twoCircles, twoSquares };
 
-        string backout = levels[levelNum];
+        string tileSet = levels[levelNum];
         bool alternate = false;
         Coordinates[] variationUsed = new Coordinates[] { };
 
@@ -227,47 +227,47 @@ public class LevelGenerator : MonoBehaviour {
         }
         for(int i = 0; i < GameManager.width; i++) {
             for(int j = 0; j < GameManager.height; j++) {
-                GameObject alt = GameManager.inst(backout + UnityEngine.Random.Range(1, 3));
+                GameObject tile = GameManager.inst(tileSet + UnityEngine.Random.Range(1, 3));
                 Coordinates coor = new Coordinates(i, j);
                 if (Coordinates.existsInArray(variationUsed, coor)) {
-                    Destroy(alt);
-                    alt = GameManager.inst(backout + "3");
-                } else if (!alt.name.Contains("Exit") && GameManager.isOpenSpot(i,j)) {
+                    Destroy(tile);
+                    tile = GameManager.inst(tileSet + "3");
+                } else if (!tile.name.Contains("Exit") && GameManager.isOpenSpot(i,j)) {
                     // About 30% of open tiles that are not pattern tiles get a harvestable, chosen
                     // by the cumulative roll against harvestables[levelNum].
                     if (UnityEngine.Random.value < 0.3f) {
-                        GameObject alt2 = null;
+                        GameObject harvestable = null;
                         float probRead = 0;
                         float rand = UnityEngine.Random.value;
                         foreach (KeyValuePair<string, float> kvp in harvestables[levelNum]) {
                             probRead += kvp.Value;
                             if (rand <= probRead) {
-                                alt2 = GameManager.inst(kvp.Key);
+                                harvestable = GameManager.inst(kvp.Key);
                                 break;
                             }
                         }
-                        GameManager.setInLocation(alt2, GameManager.interactibleMap, i, j);
+                        GameManager.setInLocation(harvestable, GameManager.interactibleMap, i, j);
                     }
                 }
 
-                GameManager.setInLocation(alt, GameManager.terrainMap, i, j);
+                GameManager.setInLocation(tile, GameManager.terrainMap, i, j);
                 // Pattern tiles in grass and sand areas get a second, semi-transparent copy on
                 // top, and the tile underneath starts its shift effect from its placed position.
-                if (alt.name.Equals(backout + "3")) {
-                    if (backout.ToLower().Contains("grass") || backout.ToLower().Contains("sand")) {
-                        GameObject grass = GameManager.inst(backout + "3");
-                        grass.transform.position = alt.transform.position;
+                if (tile.name.Equals(tileSet + "3")) {
+                    if (tileSet.ToLower().Contains("grass") || tileSet.ToLower().Contains("sand")) {
+                        GameObject grass = GameManager.inst(tileSet + "3");
+                        grass.transform.position = tile.transform.position;
                         LeanTween.alpha(grass, 0.75f, 0.2f);
-                        alt.GetComponent<TerrainScript>().startPosition = alt.transform.position;
-                        alt.GetComponent<TerrainScript>().shiftEffect();
+                        tile.GetComponent<TerrainScript>().startPosition = tile.transform.position;
+                        tile.GetComponent<TerrainScript>().shiftEffect();
                     }
                 }
-                alt.GetComponent<SpriteRenderer>().color = !alternate ? new Color(1, 1, 1, 0.65f) : new Color(1, 1, 1, 0.8f);
+                tile.GetComponent<SpriteRenderer>().color = !alternate ? new Color(1, 1, 1, 0.65f) : new Color(1, 1, 1, 0.8f);
                 alternate = !alternate;
             }
         }
         {
-            GameObject exit = GameManager.inst(backout + "Exit");
+            GameObject exit = GameManager.inst(tileSet + "Exit");
             {
                 PlayerController player = GameManager.player.GetComponent<PlayerController>();
                 Coordinates coor = new Coordinates(-1, -1);

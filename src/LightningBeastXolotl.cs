@@ -12,8 +12,8 @@ public class LightningBeastXolotl : AIBossEnemyController {
             } else if (Random.value < 0.33f) {
                 GameManager.terrainMap[lastTarget.x, lastTarget.y].GetComponent<TerrainScript>().changeTerrain(TerrainScript.terrainEffect.CALTROPS);
             } else if (Random.value < 0.33f) {
-                Buff strength = new Buff(true, 0, 0, 0, 10, 0, 0, 0, 10, 0, "Stormsworn", false);
-                strength.applyBuff(this);
+                Buff stormsworn = new Buff(true, 0, 0, 0, 10, 0, 0, 0, 10, 0, "Stormsworn", false);
+                stormsworn.applyBuff(this);
             }
         };
     }
@@ -26,8 +26,8 @@ public class LightningBeastXolotl : AIBossEnemyController {
         } else if (Random.value < 0.33f) {
             GameManager.terrainMap[lastTarget.x, lastTarget.y].GetComponent<TerrainScript>().changeTerrain(TerrainScript.terrainEffect.CALTROPS);
         } else if (Random.value < 0.33f) {
-            Buff strength = new Buff(true, 0, 0, 0, 10, 0, 0, 0, 10, 0, "Stormsworn", false);
-            strength.applyBuff(this);
+            Buff stormsworn = new Buff(true, 0, 0, 0, 10, 0, 0, 0, 10, 0, "Stormsworn", false);
+            stormsworn.applyBuff(this);
         }
     }
 }

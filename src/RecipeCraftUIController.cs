@@ -144,11 +144,11 @@ public class RecipeCraftUIController : MonoBehaviour
                     // Ingredients are removed only after the room check passes, so a full
                     // inventory costs nothing.
                     pc.removeArrFromInventory(r.toArray());
-                    Item inv2 = pc.addToInventory(crafted);
+                    Item held = pc.addToInventory(crafted);
                     pc.harvestXP += 1;
                     pc.checkHarvestLevelUp();
                     pc.setStats();
-                    GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().showStatus(string.Format("Successfully crafted {0}! You now have a total of {1} {0}", crafted.itemName, inv2.amount), Color.white);
+                    GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().showStatus(string.Format("Successfully crafted {0}! You now have a total of {1} {0}", crafted.itemName, held.amount), Color.white);
                     craftAllRecurse();
                 }
                 else
@@ -196,11 +196,11 @@ public class RecipeCraftUIController : MonoBehaviour
                     MusicSingleton.playSoundOnce("UI_Quirky8_harvestOrUse");
                     GameManager.tapParticles();
                     pc.removeArrFromInventory(r.toArray());
-                    Item inv2 = pc.addToInventory(crafted);
+                    Item held = pc.addToInventory(crafted);
                     pc.harvestXP += 1;
                     pc.checkHarvestLevelUp();
                     pc.setStats();
-                    GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().showStatus(string.Format("Successfully crafted {0}! You now have a total of {1} {0}", crafted.itemName, inv2.amount), Color.white);
+                    GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().showStatus(string.Format("Successfully crafted {0}! You now have a total of {1} {0}", crafted.itemName, held.amount), Color.white);
                     GameObject.Find("Canvas").GetComponent<RecipeMainUIController>().updateAllRecipes();
                     GameObject.Find("Canvas").GetComponent<BottomNavUIController>().updateBottomNav();
                 }

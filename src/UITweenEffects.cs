@@ -77,10 +77,10 @@ public class UITweenEffects : MonoBehaviour
 	void beginBounceUpDown(){
 		Debug.Log("Updown");
 		// Rises 15 units in 1s, then drops back in 0.5s with a bounce ease, repeating.
-		LTDescr scaleTween = LeanTween.moveLocalY(gameObject, startPosition.y + 15f, 1.0f).setEaseOutCubic();
-		int bounceId = scaleTween.id;
+		LTDescr bounceTween = LeanTween.moveLocalY(gameObject, startPosition.y + 15f, 1.0f).setEaseOutCubic();
+		int bounceId = bounceTween.id;
 		bounceIds.Add(bounceId);
-		scaleTween.setOnComplete(() => {
+		bounceTween.setOnComplete(() => {
 			// The id is dropped before the next leg starts so bounceIds only holds the live tween.
 			bounceIds.Remove(bounceId);
 			beginBounceDownUp();
@@ -89,10 +89,10 @@ public class UITweenEffects : MonoBehaviour
 
 	void beginBounceDownUp(){
 		Debug.Log("Downup");
-		LTDescr scaleTween = LeanTween.moveLocalY(gameObject, startPosition.y, 0.5f).setEaseOutBounce();
-		int bounceId = scaleTween.id;
+		LTDescr bounceTween = LeanTween.moveLocalY(gameObject, startPosition.y, 0.5f).setEaseOutBounce();
+		int bounceId = bounceTween.id;
 		bounceIds.Add(bounceId);
-		scaleTween.setOnComplete(() => {
+		bounceTween.setOnComplete(() => {
 			bounceIds.Remove(bounceId);
 			beginBounceUpDown();
 		});

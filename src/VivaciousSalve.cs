@@ -17,8 +17,8 @@ public class VivaciousSalve : Consumable
 		// Heals 15% of max health, at least 1, capped at max: max 50 heals 7.5, which becomes 7
 		// after the cast.
 		owner.health = (int)Mathf.Min(owner.maxHealth, owner.health + Mathf.Max(1, owner.maxHealth * 0.15f));
-		Buff apgt = new Buff(true, 0, 2, 0, 0, 0, 0, 0, 10, 0, "Vivacious Salve: Afterglow", true);
-		apgt.applyBuff(owner);
+		Buff afterglow = new Buff(true, 0, 2, 0, 0, 0, 0, 0, 10, 0, "Vivacious Salve: Afterglow", true);
+		afterglow.applyBuff(owner);
 		// Requires an object named Canvas with a TopNavUIController, or this throws.
 		GameObject.Find("Canvas").GetComponent<TopNavUIController>().updateTopNav();
 		StatCanvas sc = owner.GetComponentInChildren<StatCanvas>();

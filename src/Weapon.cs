@@ -195,12 +195,12 @@ public class Weapon : Item {
     private void init() {
         // Substring checks ignore case. The slash check runs after the stab check, so a name
         // containing both words, e.g. "Sword Lance", ends up as Effect_Slash.
-        string ii = itemName.ToLower();
-        if(ii.Contains("rapier") || ii.Contains("poseident") || 
-        ii.Contains("lance") || ii.Contains("polearm")) {
+        string lowerName = itemName.ToLower();
+        if(lowerName.Contains("rapier") || lowerName.Contains("poseident") || 
+        lowerName.Contains("lance") || lowerName.Contains("polearm")) {
             effectType = "Effect_Stab";
         }
-        if(ii.Contains("sword") || ii.Contains("dagger") || ii.Contains("machete") || ii.Contains("axe")) {
+        if(lowerName.Contains("sword") || lowerName.Contains("dagger") || lowerName.Contains("machete") || lowerName.Contains("axe")) {
             effectType = "Effect_Slash";
         }
         // Exact, case-sensitive match. Cases that set effectType override the substring result,
