@@ -45,8 +45,7 @@ public class CaptureCapsule : Consumable {
                 PlayerController p = GameManager.player.GetComponent<PlayerController>();
                 p.addToInventory(new Captured($"Captured {curr.name}", 1, p, curr.name));
                 
-                // Only the entity map entry is cleared here; the monster's game object is not
-                // destroyed in this method.
+                // Clearing its entity cell also destroys the monster and takes it off the turn list.
                 GameManager.removeInLocation(GameManager.entityMap, curr.c.x, curr.c.y);
                 
                 return true;

@@ -15,8 +15,7 @@ public class FastidiousSalve : Consumable
 
     public override bool useItem() 
     {
-        // At full health the item is refused and returns false, which presumably keeps it from
-        // being consumed.
+        // At full health the item is refused and returns false, so it is not used up.
         if (owner.health != owner.maxHealth) {
             MusicSingleton.playSoundOnce("SynthChime6_Heal");
             // For max 30, adding 7.5 is truncated by the int cast after the min, then capped at
