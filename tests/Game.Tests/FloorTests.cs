@@ -143,12 +143,12 @@ public class FloorTests : GameTest
             GameManager.floors = run % 2 * 20;
             System.Environment.SetEnvironmentVariable("GAME_SEED", run.ToString());
             pc = startFloor();
-            string backout = LevelGenerator.levels[area];
+            string tileSet = LevelGenerator.levels[area];
             Coordinates exit = exitAt();
             Assert.True(exit.x == 0 || exit.y == 0 || exit.x == 6 || exit.y == 8);
-            Assert.Equal(backout + "Exit", GameManager.terrainMap[exit.x, exit.y].name);
+            Assert.Equal(tileSet + "Exit", GameManager.terrainMap[exit.x, exit.y].name);
             // No tile lies about that is not on the board.
-            Assert.All(Host.Roots().Where(o => o.GetComponent<TerrainScript>() && o.name != backout + "3"), o => Assert.Contains(o, GameManager.terrainMap.Cast<GameObject>()));
+            Assert.All(Host.Roots().Where(o => o.GetComponent<TerrainScript>() && o.name != tileSet + "3"), o => Assert.Contains(o, GameManager.terrainMap.Cast<GameObject>()));
             // The exit is reachable: walking over open tiles and harvestables (which can be cut down).
             HashSet<string> seen = new HashSet<string>();
             Queue<Coordinates> open = new Queue<Coordinates>();
